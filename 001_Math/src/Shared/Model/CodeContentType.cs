@@ -1,0 +1,19 @@
+using Math.Shared;
+using System;
+using Math.Teacher.Page;
+using Math.Teacher.Request;
+
+namespace Math.Shared.Model
+{
+    /// <summary>
+    /// None is 0, so an unset content type reads as None.
+    /// </summary>
+    public enum CodeContentType
+    {
+        None = 0,
+        Video = 1,
+        Image = 2,
+        PPT = 3,
+        PDF = 4
+    }
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Math.Shared;
+using Math.Shared.Service;
+using Rg.Plugins.Popup.Extensions;
+using Math.Teacher.Model;
+using Math.Student;
+using Math.Shared.Model.SchoolService.Teacher;
+
+namespace Math.Teacher
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ToClassPage : BaseContentPage
+    {
+        ToClassPageViewModel _vm;
+        CarouselView _carousel;
+        #region 页面字体大小
+        double _cfo = 0;
+        /// <summary>
+        /// The card labels bind this through x:Reference _page, so one change resizes every card.
+        /// </summary>
+        public double ClassNameFontSize
+        {
+            get { return _cfo; }
+            set
+            {
+                if (_cfo == value) return;
+                _cfo = value;
+                OnPropertyChanged();
+            }
+        }
+
+        double _bfo = 0;
+        public double ClassPointsFontSize
+        {
+            get { return _bfo; }
+            set
+            {
+                if (_bfo == value) return;
+                _bfo = value;
+                OnPropertyChanged();
+            }
+        }
+
+        double _sfo = 0;
+        public double ClassSchoolFontSize
+        {
+            get { return _sfo; }
+            set
+            {
+                if (_sfo == value) return;
+                _sfo = value;
+                OnPropertyChanged();
+            }
+        }
+        #endregion
+
+        public ToClassPage()
+        {
+            InitializeComponent();
+
+            // Keeps the title below the safe area, and at least 15 from the top where the safe
+            // margin is smaller.
+            _title.Margin = new Thickness(0, System.Math.Max(MathApp.SafeTopMargin, 15),0 ,15);
+
+            object obj = null;
+            DataTemplate dataTemplate = null;
+            Resources.TryGetValue("ClassItemTemplate", out obj);
+            // If ClassItemTemplate is missing or not a DataTemplate, dataTemplate stays null.
+            dataTemplate = obj as DataTemplate;
+
+            if (_carousel == null)
+            {
+                _carousel = new CarouselView
+                {
+                    ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical)
+                    {
+                        SnapPointsAlignment = SnapPointsAlignment.Center,
+                        SnapPointsType = SnapPointsType.MandatorySingle
+                    },
+                    ItemTemplate = dataTemplate,
+                    IsScrollAnimated = true,
+                    IsSwipeEnabled = true,
+                    HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
+                    EmptyView = new Grid { BackgroundColor = Color.Transparent }
+                };
+                _carousel.Triggers.Add(new DataTrigger(typeof(CarouselView)) 
+                { 
+                    Binding = new Binding("ClassList", BindingMode.OneWay), Value = true,
+                    Setters = 
+                    { 
+                        new Setter 
+                        {
+                            Property = CarouselView.IsVisibleProperty,
+                            Value = false }
+                    }
+                });
+                //bingding
+                _carousel.SetBinding(ItemsView.ItemsSourceProperty, new Binding("ClassList", BindingMode.OneWay));
+                // TwoWay, so a swipe writes the current card index back to Pos, and setting Pos in
+                // the view model moves the carousel.
+                _carousel.SetBinding(CarouselView.PositionProperty, new Binding("Pos", BindingMode.TwoWay));
+            }
+
+            // The carousel goes into row 2, and the NoClass notice grid declared after it in that
+            // row draws over it.
+            _listContainer.Content = _carousel;
+
+            DependencyService.Get<Shared.Interface.IFileHelper>().RequestStoragePermission();
+        }
+
+        protected override void OnBindingContextChanged()
+        {
+            base.OnBindingContextChanged();
+            // _vm is null unless the context is a ToClassPageViewModel, and UpdateClass then does
+            // nothing.
+            _vm = BindingContext as ToClassPageViewModel;
+        }
+
+        private void Grid_SizeChanged(object sender, EventArgs e)
+        {
+            
+        }
+
+        public void UpdateClass(int selId = 0)
+        {
+            _vm?.LoadClassList(selId);
+        }
+    }
+}
