@@ -31,6 +31,23 @@ namespace Math.Teacher
 		public static readonly BindableProperty ClassSchoolFontSizeProperty = BindableProperty.Create(nameof(ClassSchoolFontSize), typeof(double), typeof(CheckBox), null);
 
 		public ClassItemView() => InitializeComponent();
+
+		/// <summary>
+		/// The class name fills half of its row and the school most of its own: the rows are 18 and
+		/// 7.5 of the card's 88.5 parts inside the padding.
+		/// </summary>
+		internal static Tuple<double, double> FontSizes(Grid grid)
+		{
+			var inner = grid.Height - grid.Padding.VerticalThickness;
+			return Tuple.Create(inner * 18 / 88.5 * 0.5, inner * 7.5 / 88.5 * 0.8);
+		}
+
+		private void ClassGrid_SizeChanged(object sender, EventArgs e)
+		{
+			var sizes = FontSizes((Grid)sender);
+			ClassNameFontSize = sizes.Item1;
+			ClassSchoolFontSize = sizes.Item2;
+		}
 		public string SchoolName
 		{
 			get => (string)GetValue(SchoolNameProperty);

@@ -4,10 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Math.Shared;
 using Math.Shared.Service;
-using Rg.Plugins.Popup.Extensions;
-using Math.Teacher.Model;
-using Math.Student;
-using Math.Shared.Model.SchoolService.Teacher;
 
 namespace Math.Teacher
 {
@@ -122,6 +118,13 @@ namespace Math.Teacher
         private void Grid_SizeChanged(object sender, EventArgs e)
         {
             
+        }
+
+        private void ClassGrid_SizeChanged(object sender, EventArgs e)
+        {
+            var sizes = ClassItemView.FontSizes((Grid)sender);
+            ClassNameFontSize = sizes.Item1;
+            ClassSchoolFontSize = sizes.Item2;
         }
 
         public void UpdateClass(int selId = 0)

@@ -1,7 +1,5 @@
 using Math.Shared;
 using System;
-using Math.Teacher.Page;
-using Math.Teacher.Request;
 
 namespace Math.Shared.Model
 {

@@ -1,4 +1,3 @@
-using Math.Teacher.Page;
 using System;
 using Xamarin.Forms;
 

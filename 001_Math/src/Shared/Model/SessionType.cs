@@ -10,7 +10,7 @@ namespace Math.Shared.Model
         /// </summary>
         P2P = 0,
         Team = 1,
-        SystemNotify = 10001,
-        RequestAdmin = 10002
+        System = 10001,
+        ClassAdmin = 10002
     }
 }

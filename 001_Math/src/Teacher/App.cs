@@ -1,0 +1,55 @@
+using Math.Shared.Service;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
+namespace Math.Teacher
+{
+    /// <summary>
+    /// The application that the platform head loads: the welcome page while it starts, then the
+    /// sign-in page.
+    /// </summary>
+    public class App : MathApp
+    {
+        public App()
+        {
+            MainPage = new MainPage();
+        }
+
+        protected override void OnStart()
+        {
+            GlobalData.Init();
+            ShowLogin();
+        }
+
+        public static void ShowLogin()
+        {
+            MathApp.LoginInfo = null;
+            Current.MainPage = new NavigationPage(ResolvePageModel<LoginPageViewModel>());
+        }
+
+        /// <summary>
+        /// After sign-in: the main tabs, starting on the class list.
+        /// </summary>
+        public static void ShowMain()
+        {
+            var classPage = ResolvePageModel<ToClassPageViewModel>();
+            classPage.Title = "班级";
+            var tabs = new MainTabbedPage { Children = { classPage } };
+            tabs.CurrentPage = classPage;
+            Current.MainPage = new NavigationPage(tabs);
+        }
+
+        /// <summary>
+        /// The page of a top-level page model, with core methods that can show popups.
+        /// </summary>
+        public static Page ResolvePageModel<T>(object data = null) where T : FreshMvvm.FreshBasePageModel
+        {
+            var page = FreshMvvm.FreshPageModelResolver.ResolvePageModel<T>(data);
+            var pageModel = (FreshMvvm.FreshBasePageModel)page.BindingContext;
+            pageModel.CoreMethods = new PopupablePageModelCoreMethods(page, pageModel);
+            return page;
+        }
+    }
+}

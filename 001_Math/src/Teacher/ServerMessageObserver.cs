@@ -1,0 +1,24 @@
+using Math.Shared.Interface;
+using Math.Shared.Model;
+using Xamarin.Forms;
+
+namespace Math.Teacher
+{
+    /// <summary>
+    /// Receives the messaging service's notifications, on its own thread, and hands the system ones
+    /// to GlobalData on the main thread.
+    /// </summary>
+    public class ServerMessageObserver : IMessageObserver
+    {
+        public MessageType MessageType { get; set; } = MessageType.System;
+
+        public void OnMessageReceived(Message message)
+        {
+        }
+
+        public void OnSysNotificationReceived(MessageAttach attach)
+        {
+            Device.BeginInvokeOnMainThread(() => GlobalData.Current.RaiseNotifyMessageComming(attach));
+        }
+    }
+}

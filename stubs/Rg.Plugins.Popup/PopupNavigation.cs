@@ -1,0 +1,67 @@
+// Stand-in for Rg.Plugins.Popup (not served here): a popup page is a ContentPage, and
+// PopupNavigation keeps a real stack of the popup pages shown over the application's pages.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Contracts;
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+    }
+}
+
+namespace Rg.Plugins.Popup.Contracts
+{
+    public interface IPopupNavigation
+    {
+        IReadOnlyList<PopupPage> PopupStack { get; }
+
+        Task PushAsync(PopupPage page, bool animate = true);
+
+        Task PopAsync(bool animate = true);
+
+        Task RemovePageAsync(PopupPage page, bool animate = true);
+    }
+}
+
+namespace Rg.Plugins.Popup.Services
+{
+    public static class PopupNavigation
+    {
+        public static IPopupNavigation Instance { get; } = new PopupStackNavigation();
+
+        class PopupStackNavigation : IPopupNavigation
+        {
+            readonly List<PopupPage> _stack = new List<PopupPage>();
+
+            public IReadOnlyList<PopupPage> PopupStack => _stack;
+
+            public Task PushAsync(PopupPage page, bool animate = true)
+            {
+                _stack.Add(page);
+                // A popup shown on a phone is a child of the application, as the plugin's renderer makes it.
+                page.Parent = Application.Current;
+                page.SendAppearing();
+                return Task.CompletedTask;
+            }
+
+            public Task PopAsync(bool animate = true)
+            {
+                return _stack.Count == 0 ? Task.CompletedTask : RemovePageAsync(_stack[_stack.Count - 1], animate);
+            }
+
+            public Task RemovePageAsync(PopupPage page, bool animate = true)
+            {
+                if (_stack.Remove(page))
+                {
+                    page.SendDisappearing();
+                    page.Parent = null;
+                }
+                return Task.CompletedTask;
+            }
+        }
+    }
+}
