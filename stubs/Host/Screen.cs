@@ -141,7 +141,7 @@ namespace Math.Host
             var indent = new string(' ', depth * 2);
             switch (element)
             {
-                case Label label when !insideTarget:
+                case Label label when !insideTarget && !IsTappable(label):
                     var text = label.FormattedText?.ToString() ?? label.Text;
                     if (!string.IsNullOrWhiteSpace(text)) sb.AppendLine(indent + text.Trim());
                     return;
@@ -149,6 +149,9 @@ namespace Math.Host
                     var value = input is Entry entry && entry.IsPassword ? new string('*', input.Text?.Length ?? 0) : input.Text;
                     var placeholder = input is Entry e ? e.Placeholder : (input as Editor)?.Placeholder;
                     sb.AppendLine(indent + Target(input, number) + "<" + placeholder + "> " + value);
+                    return;
+                case WebView web:
+                    sb.AppendLine(indent + "(web page: " + (web.Source as UrlWebViewSource)?.Url + ")");
                     return;
                 case Switch sw:
                     sb.AppendLine(indent + Target(sw, number) + (sw.IsToggled ? "(on)" : "(off)"));
@@ -158,9 +161,9 @@ namespace Math.Host
             {
                 var check = element.GetType().GetProperty("IsChecked");
                 var mark = check != null && check.PropertyType == typeof(bool) ? ((bool)check.GetValue(element) ? "[x] " : "[ ] ") : "";
-                var text = string.Join(" ", TextOf(element));
-                if (text.Length == 0) text = string.Join(" ", ImagesOf(element));
-                sb.AppendLine(indent + Target(element, number) + mark + (element is Button button ? button.Text : text));
+                var text = element is Label own ? own.FormattedText?.ToString() ?? own.Text : element is Button button ? button.Text : string.Join(" ", TextOf(element));
+                if (string.IsNullOrEmpty(text)) text = mark + string.Join(" ", ImagesOf(element));
+                sb.AppendLine(indent + Target(element, number) + text + (element is VisualElement { IsEnabled: false } ? " (disabled)" : ""));
                 insideTarget = true;
             }
             if (element is ItemsView items)
@@ -265,14 +268,14 @@ namespace Math.Host
             {
                 sw.IsToggled = !sw.IsToggled;
             }
-            else if (target.GetType().GetProperty("IsChecked") is PropertyInfo check && check.PropertyType == typeof(bool))
-            {
-                check.SetValue(target, !(bool)check.GetValue(target));
-            }
-            else if (target is View view)
+            else if (target is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
             {
                 foreach (var tap in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
                     tap.SendTapped(view);
+            }
+            else if (target.GetType().GetProperty("IsChecked") is PropertyInfo check && check.PropertyType == typeof(bool))
+            {
+                check.SetValue(target, !(bool)check.GetValue(target));
             }
             else return "element " + n + " cannot be tapped";
             return null;

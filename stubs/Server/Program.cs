@@ -18,8 +18,9 @@ namespace Math.Server
         public static WebApplication Create(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
-            var app = builder.Build();
             var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            builder.Services.AddSingleton(store);
+            var app = builder.Build();
 
             void Post(string path, Func<Call, IResult> handler, bool needUser = true)
             {
@@ -47,6 +48,50 @@ namespace Math.Server
                 call.Context.Response.Cookies.Append("session", token);
                 return Ok(new { user.Id, user.Username, user.Name, user.HeadImage, user.Role, SchoolName = call.Store.School.Name });
             }, needUser: false);
+
+            // An SMS code for a phone: "register" wants a new phone, "reset" a known one. The SMS
+            // itself is this console line.
+            Post("/sms/send", call =>
+            {
+                var known = call.Store.Users.Any(u => u.Username == call["phone"]);
+                if (call["type"] == "register" && known) return Fail(414, "该手机号已注册");
+                if (call["type"] != "register" && !known) return Fail(404, "账号不存在");
+                var code = Random.Shared.Next(100000, 1000000).ToString();
+                call.Store.Codes[call["phone"]] = code;
+                Console.WriteLine($"SMS to {call["phone"]}: {code}");
+                return Ok();
+            }, needUser: false);
+
+            Post("/sms/verify", call => call.Store.CodeIsRight(call["phone"], call["code"]) ? Ok() : Fail(414, "验证码错误"), needUser: false);
+
+            Post("/account/register", call =>
+            {
+                if (!call.Store.CodeIsRight(call["phone"], call["code"])) return Fail(414, "验证码错误");
+                if (string.IsNullOrWhiteSpace(call["name"]) || string.IsNullOrEmpty(call["password"])) return Fail(414, "请输入姓名和密码");
+                if (call.Store.Users.Any(u => u.Username == call["phone"])) return Fail(414, "该手机号已注册");
+                call.Store.Codes.Remove(call["phone"]);
+                call.Store.Users.Add(new User
+                {
+                    Id = (call.Store.Users.Max(u => int.Parse(u.Id)) + 1).ToString(),
+                    Username = call["phone"], Password = call["password"], Name = call["name"], Role = 4
+                });
+                return Ok();
+            }, needUser: false);
+
+            Post("/account/reset_password", call =>
+            {
+                var user = call.Store.Users.FirstOrDefault(u => u.Username == call["phone"]);
+                if (user == null || !call.Store.CodeIsRight(call["phone"], call["code"])) return Fail(414, "验证码错误");
+                if (string.IsNullOrEmpty(call["password"])) return Fail(414, "请输入密码");
+                call.Store.Codes.Remove(call["phone"]);
+                user.Password = call["password"];
+                return Ok();
+            }, needUser: false);
+
+            Post("/common/agreement_url", call => Ok($"{call.Context.Request.Scheme}://{call.Context.Request.Host}/agreement.html"), needUser: false);
+
+            app.MapGet("/agreement.html", () => Results.Content(
+                "<html><body><h1>用户服务协议</h1><p>本应用为教师管理数学班级提供服务。使用前请阅读并同意本协议。</p></body></html>", "text/html; charset=utf-8"));
 
             Post("/class/list", call => Ok(call.Store.Classes.Where(c => c.TeacherId == call.User.Id)
                 .Select(c => new { c.Id, c.ClassName, SchoolName = call.Store.School.Name })));

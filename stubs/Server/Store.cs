@@ -55,6 +55,13 @@ namespace Math.Server
         public Dictionary<string, string> Sessions { get; } = new();
 
         /// <summary>
+        /// The SMS code last sent to each phone.
+        /// </summary>
+        public Dictionary<string, string> Codes { get; } = new();
+
+        public bool CodeIsRight(string phone, string code) => !string.IsNullOrEmpty(code) && Codes.GetValueOrDefault(phone) == code;
+
+        /// <summary>
         /// The notifications waiting for each user, until the messaging service fetches them.
         /// </summary>
         public Dictionary<string, List<object>> Notifications { get; } = new();

@@ -13,4 +13,18 @@ namespace Math.Teacher
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
     }
+
+    /// <summary>
+    /// Visible when the bound value is true, or false with ConverterParameter False.
+    /// </summary>
+    public class VisibleConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var visible = value is bool b && b;
+            return bool.TryParse(parameter?.ToString(), out var expected) ? visible == expected : visible;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Convert(value, targetType, parameter, culture);
+    }
 }

@@ -57,6 +57,31 @@ namespace Math.Teacher
             tcs.SetResult(true);
         });
 
+        public ICommand RegisterCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await CoreMethods.PushPageModel<RegisterAccountViewModel>();
+            tcs.SetResult(true);
+        });
+
+        public ICommand GetbackPasswordCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await CoreMethods.PushPageModel<GetbackPasswordPageViewModel>();
+            tcs.SetResult(true);
+        });
+
+        /// <summary>
+        /// Registering or getting back a password hands back the phone, ready to sign in.
+        /// </summary>
+        public override void ReverseInit(object returnedData)
+        {
+            base.ReverseInit(returnedData);
+            if (returnedData is string phone)
+            {
+                PhoneNumber = phone;
+                Password = string.Empty;
+            }
+        }
+
         public void OnSuccess(object obj)
         {
         }

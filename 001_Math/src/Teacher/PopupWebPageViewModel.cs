@@ -124,6 +124,8 @@ namespace Math.Teacher
             get { return this._url; }
         }
 
+        public string[] Urls => _initData.Urls;
+
         public ICommand ContentCommand => new FreshAwaitCommand((obj,tcs)=> 
         {
             // Convert.ToInt32 throws on a non-numeric parameter. An index past Urls, or the tab

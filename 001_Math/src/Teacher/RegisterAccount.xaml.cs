@@ -1,5 +1,4 @@
 using System;
-using Math.Teacher.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Math.Shared.Service;

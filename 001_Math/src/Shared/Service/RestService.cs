@@ -63,7 +63,8 @@ namespace Math.Shared.Service
                         content = form;
                     }
                     var response = await _client.PostAsync(CommonConstant.URL_SERVER_DOMAIN + controller + "/" + action, content);
-                    result = JsonConvert.DeserializeObject<RequestResult>(await response.Content.ReadAsStringAsync());
+                    result = JsonConvert.DeserializeObject<RequestResult>(await response.Content.ReadAsStringAsync())
+                        ?? new RequestResult { Code = RequestResultCode.ErrorServer, Msg = "服务器错误" };
                 }
                 catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
                 {
