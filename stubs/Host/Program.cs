@@ -39,6 +39,9 @@ namespace Math.Host
         public string Show()
         {
             Ui.WaitIdle(() => Screen.WaitingForUser);
+            // Pages that come into view load what they show; the screen waits for that too.
+            Ui.Invoke(Screen.UpdateShown);
+            Ui.WaitIdle(() => Screen.WaitingForUser);
             return Ui.Invoke(() => Screen.Render());
         }
 

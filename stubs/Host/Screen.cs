@@ -8,7 +8,9 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using Math.Shared.Interface;
+using Math.Teacher.Control;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -59,7 +61,7 @@ namespace Math.Host
         /// <summary>
         /// Pages that come into view appear and those that leave it disappear, as the platform tells them.
         /// </summary>
-        void UpdateShown()
+        public void UpdateShown()
         {
             var shown = ShownPages();
             foreach (var page in _shown.Where(p => !shown.Contains(p)).Reverse())
@@ -73,6 +75,12 @@ namespace Math.Host
         /// The screen as text; numbered elements can be tapped or typed into.
         /// </summary>
         public string Render(bool number = true)
+        {
+            // An icon font's glyphs show as their code, as [E109].
+            return Regex.Replace(RenderText(number), "[\uE000-\uF8FF]", m => "[" + ((int)m.Value[0]).ToString("X4") + "]");
+        }
+
+        string RenderText(bool number)
         {
             UpdateShown();
             _targets.Clear();
@@ -152,6 +160,10 @@ namespace Math.Host
                     return;
                 case WebView web:
                     sb.AppendLine(indent + "(web page: " + (web.Source as UrlWebViewSource)?.Url + ")");
+                    return;
+                case WheelView wheel:
+                    var wheelItems = wheel.InternalItems ?? new List<string>();
+                    sb.AppendLine(indent + Target(wheel, number) + "wheel: " + string.Join(" | ", wheelItems.Select((x, i) => i == wheel.SelectedIndex ? "*" + x + "*" : x)));
                     return;
                 case Switch sw:
                     sb.AppendLine(indent + Target(sw, number) + (sw.IsToggled ? "(on)" : "(off)"));
@@ -263,6 +275,11 @@ namespace Math.Host
             else if (target is Button button)
             {
                 ((IButtonController)button).SendClicked();
+            }
+            else if (target is WheelView wheel)
+            {
+                // A swipe turns the wheel on by one item.
+                wheel.RaiseOnSeleted((wheel.SelectedIndex + 1) % System.Math.Max(1, wheel.InternalItems?.Count ?? 1));
             }
             else if (target is Switch sw)
             {

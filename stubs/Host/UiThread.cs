@@ -91,10 +91,10 @@ namespace Math.Host
             var start = Environment.TickCount64;
             while (Environment.TickCount64 - start < timeoutMs)
             {
-                if (_queue.Count == 0 && !_busy && Environment.TickCount64 - _lastWork > 150
+                if (_queue.Count == 0 && !_busy && Environment.TickCount64 - _lastWork > 50
                     && (Volatile.Read(ref _operations) <= 0 || waitingForUser()))
                     return;
-                Thread.Sleep(20);
+                Thread.Sleep(5);
             }
         }
     }

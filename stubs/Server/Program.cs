@@ -94,7 +94,64 @@ namespace Math.Server
                 "<html><body><h1>用户服务协议</h1><p>本应用为教师管理数学班级提供服务。使用前请阅读并同意本协议。</p></body></html>", "text/html; charset=utf-8"));
 
             Post("/class/list", call => Ok(call.Store.Classes.Where(c => c.TeacherId == call.User.Id)
-                .Select(c => new { c.Id, c.ClassName, SchoolName = call.Store.School.Name })));
+                .Select(c => new { c.Id, c.ClassName, SchoolName = call.Store.School.Name, c.CourseId, CurrentBook = call.Store.CourseOf(c).CourseName })));
+
+            Post("/course/list", call => Ok(call.Store.Courses));
+
+            // The signed-in teacher's own class, or null.
+            SchoolClass ClassOf(Call call) => call.Store.Classes.FirstOrDefault(c => c.Id.ToString() == call["class_id"] && c.TeacherId == call.User.Id);
+
+            Post("/class/create", call =>
+            {
+                if (string.IsNullOrWhiteSpace(call["name"])) return Fail(414, "请输入班级名称");
+                if (!int.TryParse(call["course_id"], out var courseId) || call.Store.Courses.All(c => c.Id != courseId)) return Fail(414, "课程不存在");
+                var created = new SchoolClass { Id = call.Store.Classes.Max(c => c.Id) + 1, ClassName = call["name"].Trim(), TeacherId = call.User.Id, CourseId = courseId };
+                call.Store.Classes.Add(created);
+                return Ok(created.Id);
+            });
+
+            Post("/class/detail", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null) return Fail(404, "班级不存在");
+                return Ok(new Dictionary<string, object>
+                {
+                    ["class_info"] = new { found.Id, found.ClassName, SchoolName = call.Store.School.Name, found.CourseId, CurrentBook = call.Store.CourseOf(found).CourseName },
+                    ["can_edit"] = true,
+                    ["students"] = found.Students.Select(x => x.ToJson())
+                });
+            });
+
+            Post("/class/rename", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null) return Fail(404, "班级不存在");
+                if (string.IsNullOrWhiteSpace(call["name"])) return Fail(414, "请输入班级名称");
+                found.ClassName = call["name"].Trim();
+                return Ok();
+            });
+
+            Post("/class/delete_student", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null || found.Students.RemoveAll(x => x.Id == call["student_id"]) == 0) return Fail(404, "学生不存在");
+                return Ok();
+            });
+
+            app.MapGet("/class/ranking.html", (int class_id) =>
+            {
+                var found = store.Classes.FirstOrDefault(c => c.Id == class_id);
+                if (found == null) return Results.NotFound();
+                var rows = string.Concat(found.Students.OrderByDescending(x => x.Points).Select((x, i) => $"<li>{i + 1}. {x.Name} {x.Points}</li>"));
+                return Results.Content($"<html><body><h1>{found.ClassName} 积分排行</h1><ol>{rows}</ol></body></html>", "text/html; charset=utf-8");
+            });
+
+            Post("/student/info", call =>
+            {
+                var student = call.Store.Classes.Where(c => c.TeacherId == call.User.Id).SelectMany(c => c.Students).FirstOrDefault(x => x.Id == call["student_id"]);
+                if (student == null) return Fail(404, "学生不存在");
+                return Ok(student.Study.ToDictionary(x => string.Concat(x.Key.Select(ch => char.IsUpper(ch) ? "_" + char.ToLower(ch) : ch.ToString())), x => x.Value));
+            });
 
             Post("/message/login", call => Ok());
 

@@ -18,7 +18,19 @@ namespace Math.Server
         public string Id { get; set; }
         public string Name { get; set; }
         public string Username { get; set; }
+        public string Remark { get; set; }
+        public string HeadImage { get; set; } = "grxx_tx.png";
         public int Points { get; set; }
+
+        /// <summary>
+        /// The study figures of the student's card.
+        /// </summary>
+        public Dictionary<string, int> Study { get; set; } = new();
+
+        public object ToJson() => new Dictionary<string, object>
+        {
+            ["id"] = Id, ["username"] = Username, ["name"] = Name, ["student_remark"] = Remark ?? Name, ["head_url"] = HeadImage, ["points"] = Points
+        };
     }
 
     public class SchoolClass
@@ -33,8 +45,9 @@ namespace Math.Server
     public class Course
     {
         public int Id { get; set; }
-        public string Textbook { get; set; }
-        public string Volume { get; set; }
+        public string BookType { get; set; }
+        public string SubType { get; set; }
+        public string CourseName => BookType + " " + SubType;
     }
 
     public class School
@@ -65,6 +78,8 @@ namespace Math.Server
         /// The notifications waiting for each user, until the messaging service fetches them.
         /// </summary>
         public Dictionary<string, List<object>> Notifications { get; } = new();
+
+        public Course CourseOf(SchoolClass c) => Courses.First(x => x.Id == c.CourseId);
 
         public static Store Load(string path)
         {

@@ -18,14 +18,14 @@ namespace Math.Teacher.Tests
         public WebApplication Server { get; }
         public Phone Phone { get; } = new Phone();
         public string Welcome { get; }
+        public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "math-tests-" + Guid.NewGuid().ToString("N"));
 
         public AppFixture()
         {
             Server = MathServer.Create(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
             Server.StartAsync().Wait();
             Environment.SetEnvironmentVariable("MATH_SERVER_URL", Server.Urls.First());
-            var dataDir = Path.Combine(Path.GetTempPath(), "math-tests-" + Guid.NewGuid().ToString("N"));
-            Welcome = Phone.Start(dataDir);
+            Welcome = Phone.Start(DataDir);
         }
 
         /// <summary>
@@ -35,7 +35,6 @@ namespace Math.Teacher.Tests
         {
             foreach (var command in commands)
             {
-                Phone.Show();
                 var message = Phone.Do(command);
                 Assert.True(message == null, command + ": " + message);
             }

@@ -16,5 +16,12 @@ namespace Math.Teacher
         public string ClassName { get; set; } = string.Empty;
 
         public string SchoolName { get; set; } = string.Empty;
+
+        public int CourseId { get; set; }
+
+        /// <summary>
+        /// The course's name: textbook and volume.
+        /// </summary>
+        public string CurrentBook { get; set; } = string.Empty;
     }
 }

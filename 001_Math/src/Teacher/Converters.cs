@@ -27,4 +27,28 @@ namespace Math.Teacher
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Convert(value, targetType, parameter, culture);
     }
+
+    /// <summary>
+    /// Visible when the bound number is above zero.
+    /// </summary>
+    public class IntToVisiblityConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is int i && i > 0;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// Hides the middle four digits of a phone number: 139****0101.
+    /// </summary>
+    public class PhoneNumConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var phone = value as string;
+            return phone != null && phone.Length == 11 ? phone.Substring(0, 3) + "****" + phone.Substring(7) : phone;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
 }

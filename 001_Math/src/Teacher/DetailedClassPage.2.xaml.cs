@@ -13,6 +13,14 @@ namespace Math.Teacher
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailedClassPage : ContentPage
     {
+        DetailedClassPage _page;
+        Grid _mainCont;
+        Grid _menuContainer;
+        SfListView listView;
+        DataTemplate RightSwipeTemplate;
+        SfRadialMenu _menu;
+        AnimateImageButton _closeBtn;
+
         /// <summary>
         /// Builds the page in code; resources are registered before the list and menu so the
         /// template selector and styles exist when referenced.

@@ -7,13 +7,15 @@ namespace Math.Teacher
         /// call returns a fresh view tree, and each text is bound by property name to the item's
         /// fields.
         /// </summary>
-        private sealed class StudentItemTemplate
+        private sealed class kr
         {
             /// <summary>
             /// Used only to look up resources. May be null, in which case lookup falls back to the
             /// application resources.
             /// </summary>
             internal DetailedClassPage root;
+
+            internal object[] parentValues;
 
             internal object LoadDataTemplate()
             {
@@ -109,11 +111,13 @@ namespace Math.Teacher
         }
 
         /// <summary>
-        /// Builds the green delete action shown when a card is swiped.
+        /// Builds the green add tile that ends the student list.
         /// </summary>
-        private sealed class RightSwipeItemTemplate
+        private sealed class ks
         {
             internal DetailedClassPage root;
+
+            internal object[] parentValues;
 
             internal object LoadDataTemplate()
             {
@@ -144,9 +148,11 @@ namespace Math.Teacher
             }
         }
 
-        private sealed partial class MenuItemTemplate
+        private sealed partial class kt
         {
             internal DetailedClassPage root;
+
+            internal object[] parentValues;
         }
     }
 }

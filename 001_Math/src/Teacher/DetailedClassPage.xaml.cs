@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using Math.Client.ViewModel;
 using Math.Shared.Service;
-using Math.Teacher.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -52,6 +52,9 @@ namespace Math.Teacher
                 GlobalData.Current.CurrentHeadImage = MathApp.LoginInfo.HeadImage;
                 DependencyService.Get<IMessagingManager>().Login(this);
                 GlobalData.Current.LoadMessageData();
+                var courses = await RestService.SendRequest(null, "course", "list");
+                if (courses.Code == RequestResultCode.Success)
+                    HomeworkCourse.HomeworkCourseList = courses.Data.ToObject<List<HomeworkCourse>>();
                 App.ShowMain();
             }
             tcs.SetResult(true);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using FreshMvvm;
 using Math.Shared;
 using Math.Shared.Model;
@@ -60,10 +61,35 @@ namespace Math.Teacher
 
         public bool IsDean => MathApp.LoginInfo?.Role == RoleType.Dean;
 
-        public override void Init(object initData)
+        /// <summary>
+        /// The list is loaded each time it comes into view, keeping the class shown.
+        /// </summary>
+        protected override void ViewIsAppearing(object sender, System.EventArgs e)
         {
-            base.Init(initData);
-            LoadClassList();
+            base.ViewIsAppearing(sender, e);
+            LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
+        }
+
+        public ICommand AddClassCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await (CoreMethods as PopupablePageModelCoreMethods).PushPopupPageModel<CreateClassPageViewModel>();
+            tcs.SetResult(true);
+        });
+
+        public ICommand OpenClassManagerCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await CoreMethods.PushPageModel<DetailedClassPageViewModel>(((ClassInfo)obj).Id);
+            tcs.SetResult(true);
+        });
+
+        /// <summary>
+        /// A class that was created comes back as its id, and the list shows it selected.
+        /// </summary>
+        public override void ReverseInit(object returnedData)
+        {
+            base.ReverseInit(returnedData);
+            if (returnedData is int id)
+                (CurrentPage as ToClassPage)?.UpdateClass(id);
         }
 
         /// <summary>

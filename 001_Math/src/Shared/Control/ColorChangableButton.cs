@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using Math.Shared.Effect;
 using Math.Shared.Interface;
@@ -7,14 +8,20 @@ using XFShapeView;
 namespace Math.Shared.Control
 {
     /// <summary>
-    /// A shape with content that shrinks while pressed and runs Command when released.
-    /// AutoCornerRadius rounds the ends to half the height.
+    /// A shape with content that shrinks and takes PressColor while pressed, and runs Command and
+    /// raises Tapped when released. AutoCornerRadius rounds the ends to half the height.
     /// </summary>
     public class ColorChangableButton : ShapeView, IAnimatableTouch
     {
         public static readonly BindableProperty CommandProperty = AnimatableTouch.CommandProperty<ColorChangableButton>();
         public static readonly BindableProperty CommandParameterProperty = AnimatableTouch.CommandParameterProperty<ColorChangableButton>();
         public static readonly BindableProperty ScaleFactorProperty = AnimatableTouch.ScaleFactorProperty<ColorChangableButton>();
+        public static readonly BindableProperty PressColorProperty = BindableProperty.Create(nameof(PressColor), typeof(Color), typeof(ColorChangableButton), Color.Default);
+        public static readonly BindableProperty IsPressingProperty = BindableProperty.Create(nameof(IsPressing), typeof(bool), typeof(ColorChangableButton), false);
+
+        Color _releasedColor;
+
+        public event EventHandler Tapped;
 
         public ColorChangableButton()
         {
@@ -43,12 +50,40 @@ namespace Math.Shared.Control
             set => SetValue(ScaleFactorProperty, value);
         }
 
+        public Color PressColor
+        {
+            get => (Color)GetValue(PressColorProperty);
+            set => SetValue(PressColorProperty, value);
+        }
+
+        public bool IsPressing
+        {
+            get => (bool)GetValue(IsPressingProperty);
+            private set => SetValue(IsPressingProperty, value);
+        }
+
         public bool AutoCornerRadius { get; set; }
 
-        public void TouchesBegan() => Scale = ScaleFactor;
+        public void TouchesBegan()
+        {
+            Scale = ScaleFactor;
+            IsPressing = true;
+            _releasedColor = Color;
+            if (PressColor != Color.Default) Color = PressColor;
+        }
 
-        public void TouchesEnded(Element sender) => AnimatableTouch.Ended(this, Command, CommandParameter);
+        public void TouchesEnded(Element sender)
+        {
+            TouchesCancelled();
+            AnimatableTouch.Ended(this, Command, CommandParameter);
+            Tapped?.Invoke(sender, EventArgs.Empty);
+        }
 
-        public void TouchesCancelled() => Scale = 1;
+        public void TouchesCancelled()
+        {
+            Scale = 1;
+            IsPressing = false;
+            Color = _releasedColor;
+        }
     }
 }

@@ -11,6 +11,16 @@ namespace Math.Shared.Model
 
         public int Id { get; set; }
 
+        /// <summary>
+        /// The textbook, as 人教版.
+        /// </summary>
+        public string BookType { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The volume, as 三年级上册.
+        /// </summary>
+        public string SubType { get; set; } = string.Empty;
+
         public string CourseName { get; set; } = string.Empty;
     }
 }

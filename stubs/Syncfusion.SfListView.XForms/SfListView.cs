@@ -1,0 +1,144 @@
+// Stand-in for Syncfusion's SfListView (not served here): a plain Forms view that builds a view per
+// item from its template, selects and raises ItemTapped when an item is touched, and, for the swipe
+// that a phone makes with a finger, shows a handle that opens the item's swipe view.
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using Xamarin.Forms;
+
+namespace Syncfusion.ListView.XForms
+{
+    public enum SelectionMode
+    {
+        None,
+        Single,
+        Multiple
+    }
+
+    public abstract class LayoutBase : BindableObject
+    {
+    }
+
+    public class GridLayout : LayoutBase
+    {
+        public int SpanCount { get; set; } = 1;
+    }
+
+    public class ItemTappedEventArgs : EventArgs
+    {
+        public object ItemData { get; set; }
+    }
+
+    public class SwipeStartedEventArgs : EventArgs
+    {
+        public int ItemIndex { get; set; }
+        public object ItemData { get; set; }
+        public bool Cancel { get; set; }
+    }
+
+    public class SfListView : ContentView
+    {
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(SfListView), null,
+            propertyChanged: (b, o, n) => ((SfListView)b).OnItemsSourceChanged(o as INotifyCollectionChanged, n as INotifyCollectionChanged));
+        public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(SfListView), null, BindingMode.TwoWay);
+
+        readonly StackLayout _rows = new StackLayout();
+        DataTemplate _itemTemplate;
+
+        public event EventHandler<ItemTappedEventArgs> ItemTapped;
+        public event EventHandler<SwipeStartedEventArgs> SwipeStarted;
+
+        public SfListView()
+        {
+            Content = _rows;
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public DataTemplate ItemTemplate
+        {
+            get => _itemTemplate;
+            set { _itemTemplate = value; Refresh(); }
+        }
+
+        public DataTemplate RightSwipeTemplate { get; set; }
+        public LayoutBase LayoutManager { get; set; }
+        public SelectionMode SelectionMode { get; set; } = SelectionMode.Single;
+        public double ItemSize { get; set; }
+        public Thickness ItemSpacing { get; set; }
+        public bool AllowSwiping { get; set; }
+        public double SwipeThreshold { get; set; }
+        public double SwipeOffset { get; set; }
+        public Color SelectionBackgroundColor { get; set; }
+
+        void OnItemsSourceChanged(INotifyCollectionChanged oldItems, INotifyCollectionChanged newItems)
+        {
+            if (oldItems != null) oldItems.CollectionChanged -= OnCollectionChanged;
+            if (newItems != null) newItems.CollectionChanged += OnCollectionChanged;
+            Refresh();
+        }
+
+        void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => Refresh();
+
+        /// <summary>
+        /// One row an item: its view, then the swipe handle and, once swiped, the swipe view.
+        /// </summary>
+        void Refresh()
+        {
+            _rows.Children.Clear();
+            if (ItemsSource == null || ItemTemplate == null) return;
+            var index = 0;
+            foreach (var item in ItemsSource)
+                _rows.Children.Add(CreateRow(item, index++));
+        }
+
+        View CreateRow(object item, int index)
+        {
+            var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
+            var content = template.CreateContent();
+            var itemView = new ContentView { Content = content as View ?? ((ViewCell)content).View, BindingContext = item };
+            itemView.GestureRecognizers.Add(new TapGestureRecognizer
+            {
+                Command = new Command(() =>
+                {
+                    SelectedItem = item;
+                    ItemTapped?.Invoke(this, new ItemTappedEventArgs { ItemData = item });
+                })
+            });
+            var row = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { itemView } };
+            if (AllowSwiping && RightSwipeTemplate != null)
+            {
+                var handle = new Label { Text = "⇠" };
+                handle.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => Swipe(row, item, index)) });
+                row.Children.Add(handle);
+            }
+            return row;
+        }
+
+        void Swipe(StackLayout row, object item, int index)
+        {
+            var args = new SwipeStartedEventArgs { ItemIndex = index, ItemData = item };
+            SwipeStarted?.Invoke(this, args);
+            if (args.Cancel) return;
+            ResetSwipe(false);
+            row.Children.Add(new ContentView { Content = (View)RightSwipeTemplate.CreateContent(), BindingContext = item, StyleId = "swipe" });
+        }
+
+        public void ResetSwipe(bool animate)
+        {
+            foreach (StackLayout row in _rows.Children)
+                if (row.Children.Count > 2)
+                    row.Children.RemoveAt(2);
+        }
+    }
+}
