@@ -46,7 +46,7 @@ namespace Math.Server
                 var token = Guid.NewGuid().ToString("N");
                 call.Store.Sessions[token] = user.Id;
                 call.Context.Response.Cookies.Append("session", token);
-                return Ok(new { user.Id, user.Username, user.Name, user.HeadImage, user.Role, SchoolName = call.Store.School.Name });
+                return Ok(call.Store.TeacherJson(user));
             }, needUser: false);
 
             // An SMS code for a phone: "register" wants a new phone, "reset" a known one. The SMS
@@ -117,7 +117,7 @@ namespace Math.Server
                 return Ok(new Dictionary<string, object>
                 {
                     ["class_info"] = new { found.Id, found.ClassName, SchoolName = call.Store.School.Name, found.CourseId, CurrentBook = call.Store.CourseOf(found).CourseName },
-                    ["can_edit"] = true,
+                    ["can_edit"] = !call.Store.IsWaiting(found),
                     ["students"] = found.Students.Select(x => x.ToJson())
                 });
             });
@@ -151,6 +151,50 @@ namespace Math.Server
                 var student = call.Store.Classes.Where(c => c.TeacherId == call.User.Id).SelectMany(c => c.Students).FirstOrDefault(x => x.Id == call["student_id"]);
                 if (student == null) return Fail(404, "学生不存在");
                 return Ok(student.Study.ToDictionary(x => string.Concat(x.Key.Select(ch => char.IsUpper(ch) ? "_" + char.ToLower(ch) : ch.ToString())), x => x.Value));
+            });
+
+            Post("/school/teachers", call => Ok(call.Store.Users.Select(call.Store.TeacherJson)));
+
+            Post("/school/classes", call => Ok(new Dictionary<string, object>
+            {
+                ["teachers"] = call.Store.Users.Select(call.Store.TeacherJson),
+                ["classes"] = call.Store.Classes.Select(c => new Dictionary<string, object>
+                {
+                    ["id"] = c.Id, ["class_name"] = c.ClassName, ["course_id"] = c.CourseId, ["teacher_id"] = c.TeacherId
+                })
+            }));
+
+            Post("/student/transfer", call =>
+            {
+                var from = call.Store.Classes.FirstOrDefault(c => c.Id.ToString() == call["from_class_id"] && c.TeacherId == call.User.Id);
+                var to = call.Store.Classes.FirstOrDefault(c => c.Id.ToString() == call["to_class_id"]);
+                var student = from?.Students.FirstOrDefault(x => x.Id == call["student_id"]);
+                if (student == null || to == null || to == from) return Fail(404, "班级或学生不存在");
+                from.Students.Remove(student);
+                to.Students.Add(student);
+                call.Store.Notify(to.TeacherId, 112, to.Id.ToString(), "班级学生变动", $"{student.Name}转入了{to.ClassName}");
+                return Ok();
+            });
+
+            // A request for the dean; the class waits until the dean decides.
+            Post("/class/request", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null) return Fail(404, "班级不存在");
+                if (call.Store.IsWaiting(found)) return Fail(414, "该班级已有等待审批的申请");
+                if (!int.TryParse(call["op_code"], out var opCode) || opCode < 1 || opCode > 3) return Fail(414, "申请类型不正确");
+                if (opCode == 2 && call.Store.UserOf(call["to_teacher_id"]) == null) return Fail(414, "请选择要转让的老师");
+                if (opCode == 1 && !call.Store.Courses.Any(c => call["atta_data"] == found.CourseId + "," + c.Id && c.Id != found.CourseId)) return Fail(414, "课程不正确");
+                var request = new ClassRequest
+                {
+                    Id = call.Store.Requests.Max(r => (int?)r.Id).GetValueOrDefault() + 1, OpCode = opCode, ClassId = found.Id, TeacherId = call.User.Id,
+                    ToTeacherId = opCode == 2 ? call["to_teacher_id"] : null, AttaData = opCode == 1 ? call["atta_data"] : null,
+                    SendTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds()
+                };
+                call.Store.Requests.Add(request);
+                foreach (var dean in call.Store.Users.Where(u => u.Role == 3))
+                    call.Store.Notify(dean.Id, 106, request.Id.ToString(), "班级管理审批", $"{call.User.Name}提交了班级“{found.ClassName}”的申请");
+                return Ok(request.Id);
             });
 
             Post("/message/login", call => Ok());

@@ -50,6 +50,26 @@ namespace Math.Server
         public string CourseName => BookType + " " + SubType;
     }
 
+    /// <summary>
+    /// A teacher's request that the dean decides: op_code 3 deletes the class, 1 changes its course
+    /// (atta_data "fromCourseId,toCourseId"), 2 transfers it to ToTeacherId.
+    /// </summary>
+    public class ClassRequest
+    {
+        public int Id { get; set; }
+        public int OpCode { get; set; }
+        public int ClassId { get; set; }
+        public string TeacherId { get; set; }
+        public string ToTeacherId { get; set; }
+        public string AttaData { get; set; }
+        public long SendTime { get; set; }
+
+        /// <summary>
+        /// 0 waiting, 1 approved, 2 refused.
+        /// </summary>
+        public int State { get; set; }
+    }
+
     public class School
     {
         public string Name { get; set; }
@@ -61,6 +81,13 @@ namespace Math.Server
         public List<User> Users { get; set; } = new();
         public List<Course> Courses { get; set; } = new();
         public List<SchoolClass> Classes { get; set; } = new();
+        public List<ClassRequest> Requests { get; set; } = new();
+
+        public bool IsWaiting(SchoolClass c) => Requests.Any(r => r.ClassId == c.Id && r.State == 0);
+
+        public User UserOf(string id) => Users.FirstOrDefault(u => u.Id == id);
+
+        public object TeacherJson(User u) => new { u.Id, u.Username, u.Name, u.HeadImage, u.Role, SchoolName = School.Name };
 
         /// <summary>
         /// Session cookie -> user id.

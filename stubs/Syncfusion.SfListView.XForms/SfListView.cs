@@ -1,9 +1,12 @@
 // Stand-in for Syncfusion's SfListView (not served here): a plain Forms view that builds a view per
-// item from its template, selects and raises ItemTapped when an item is touched, and, for the swipe
-// that a phone makes with a finger, shows a handle that opens the item's swipe view.
+// item from its template, filters and groups them through its DataSource (a touch on a group's header
+// shows or hides its items), selects and raises ItemTapped when an item is touched, and, for the
+// swipe that a phone makes with a finger, shows a handle that opens the item's swipe view.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
+using System.Linq;
+using Syncfusion.DataSource;
 using Xamarin.Forms;
 
 namespace Syncfusion.ListView.XForms
@@ -44,6 +47,7 @@ namespace Syncfusion.ListView.XForms
 
         readonly StackLayout _rows = new StackLayout();
         DataTemplate _itemTemplate;
+        DataSource.DataSource _dataSource;
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<SwipeStartedEventArgs> SwipeStarted;
@@ -71,6 +75,22 @@ namespace Syncfusion.ListView.XForms
             set { _itemTemplate = value; Refresh(); }
         }
 
+        public DataSource.DataSource DataSource
+        {
+            get => _dataSource;
+            set
+            {
+                if (_dataSource != null) _dataSource.FilterChanged -= OnFilterChanged;
+                _dataSource = value;
+                if (_dataSource != null) _dataSource.FilterChanged += OnFilterChanged;
+                Refresh();
+            }
+        }
+
+        public DataTemplate SelectedItemTemplate { get; set; }
+        public DataTemplate GroupHeaderTemplate { get; set; }
+        public double GroupHeaderSize { get; set; }
+        public bool AllowGroupExpandCollapse { get; set; }
         public DataTemplate RightSwipeTemplate { get; set; }
         public LayoutBase LayoutManager { get; set; }
         public SelectionMode SelectionMode { get; set; } = SelectionMode.Single;
@@ -90,21 +110,37 @@ namespace Syncfusion.ListView.XForms
 
         void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => Refresh();
 
+        void OnFilterChanged(object sender, EventArgs e) => Refresh();
+
         /// <summary>
-        /// One row an item: its view, then the swipe handle and, once swiped, the swipe view.
+        /// A group's header, then one row an item: its view, then the swipe handle and, once
+        /// swiped, the swipe view.
         /// </summary>
         void Refresh()
         {
             _rows.Children.Clear();
             if (ItemsSource == null || ItemTemplate == null) return;
-            var index = 0;
-            foreach (var item in ItemsSource)
-                _rows.Children.Add(CreateRow(item, index++));
+            var all = ItemsSource.Cast<object>().ToList();
+            foreach (var group in (DataSource ?? new DataSource.DataSource()).Apply(all))
+            {
+                var groupRows = new StackLayout();
+                if (group.Key != null && GroupHeaderTemplate != null)
+                {
+                    var header = new ContentView { Content = (View)GroupHeaderTemplate.CreateContent(), BindingContext = group };
+                    if (AllowGroupExpandCollapse)
+                        header.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => groupRows.IsVisible = group.IsExpand = !group.IsExpand) });
+                    _rows.Children.Add(header);
+                }
+                foreach (var item in group.Items)
+                    groupRows.Children.Add(CreateRow(item, all.IndexOf(item)));
+                _rows.Children.Add(groupRows);
+            }
         }
 
         View CreateRow(object item, int index)
         {
-            var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
+            var shown = SelectedItemTemplate != null && Equals(item, SelectedItem) ? SelectedItemTemplate : ItemTemplate;
+            var template = shown is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : shown;
             var content = template.CreateContent();
             var itemView = new ContentView { Content = content as View ?? ((ViewCell)content).View, BindingContext = item };
             itemView.GestureRecognizers.Add(new TapGestureRecognizer
@@ -112,6 +148,7 @@ namespace Syncfusion.ListView.XForms
                 Command = new Command(() =>
                 {
                     SelectedItem = item;
+                    if (SelectedItemTemplate != null) Refresh();
                     ItemTapped?.Invoke(this, new ItemTappedEventArgs { ItemData = item });
                 })
             });
@@ -136,9 +173,10 @@ namespace Syncfusion.ListView.XForms
 
         public void ResetSwipe(bool animate)
         {
-            foreach (StackLayout row in _rows.Children)
-                if (row.Children.Count > 2)
-                    row.Children.RemoveAt(2);
+            foreach (var group in _rows.Children.OfType<StackLayout>())
+                foreach (StackLayout row in group.Children)
+                    if (row.Children.Count > 2)
+                        row.Children.RemoveAt(2);
         }
     }
 }

@@ -31,15 +31,15 @@ namespace Math.Teacher.Tests
             _app.Tap("[E109]");
             Assert.Contains("请输入班级名称", _app.Tap("创 建"));
             _app.Do("tap 1");
-            _app.Type("", "二年级一班");
+            _app.Type("", "二年级五班");
             _app.Tap("wheel: *人教版*");
             _app.Tap("wheel: *三年级上册*");
             var screen = _app.Tap("创 建");
-            Assert.Contains("确定创建班级“二年级一班”，所学课程为“北师大版 三年级下册”吗？", screen);
+            Assert.Contains("确定创建班级“二年级五班”，所学课程为“北师大版 三年级下册”吗？", screen);
             Assert.Contains("确认之后 无法修改", screen);
             screen = _app.Tap("确 认");
-            Assert.Matches(@"- item \d+ \*\s+\[\d+\] 二年级一班 阳光实验小学", screen);
-            Assert.Equal(5, Store.Classes.Single(c => c.ClassName == "二年级一班").CourseId);
+            Assert.Matches(@"- item \d+ \*\s+\[\d+\] 二年级五班 阳光实验小学", screen);
+            Assert.Equal(5, Store.Classes.Single(c => c.ClassName == "二年级五班").CourseId);
         }
 
         [Fact]

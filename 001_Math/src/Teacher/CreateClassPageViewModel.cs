@@ -8,7 +8,7 @@ using Math.Shared.Service;
 
 namespace Math.Teacher
 {
-    public class CreateClassPageViewModel : FreshBasePageModel
+    public class CreateClassPageViewModel : CourseWheelPageModel
     {
         string _className = string.Empty;
         public string ClassName
@@ -20,73 +20,6 @@ namespace Math.Teacher
                 RaisePropertyChanged();
             }
             get { return _className; }
-        }
-
-        List<string> _bookTypeList;
-        public List<string> BookTypeList
-        {
-            set
-            {
-                if (Equals(_bookTypeList, value)) return;
-                _bookTypeList = value;
-                RaisePropertyChanged();
-            }
-            get { return _bookTypeList; }
-        }
-
-        List<string> _subTypeList;
-        public List<string> SubTypeList
-        {
-            set
-            {
-                if (Equals(_subTypeList, value)) return;
-                _subTypeList = value;
-                RaisePropertyChanged();
-            }
-            get { return _subTypeList; }
-        }
-
-        int _subTypeSelected;
-        public int SubTypeSelected
-        {
-            set
-            {
-                if (_subTypeSelected == value) return;
-                _subTypeSelected = value;
-                RaisePropertyChanged();
-            }
-            get { return _subTypeSelected; }
-        }
-        int _typeSelected;
-        /// <summary>
-        /// Choosing a textbook lists its volumes.
-        /// </summary>
-        public int TypeSelected
-        {
-            set
-            {
-                if (_typeSelected == value) return;
-                _typeSelected = value;
-                RaisePropertyChanged();
-                UpdateSubTypes();
-            }
-            get { return _typeSelected; }
-        }
-
-        HomeworkCourse SelectedCourse => HomeworkCourse.HomeworkCourseList.FirstOrDefault(x =>
-            x.BookType == BookTypeList.ElementAtOrDefault(TypeSelected) && x.SubType == SubTypeList.ElementAtOrDefault(SubTypeSelected));
-
-        public override void Init(object initData)
-        {
-            base.Init(initData);
-            BookTypeList = HomeworkCourse.HomeworkCourseList.Select(x => x.BookType).Distinct().ToList();
-            UpdateSubTypes();
-        }
-
-        void UpdateSubTypes()
-        {
-            var bookType = BookTypeList.ElementAtOrDefault(TypeSelected);
-            SubTypeList = HomeworkCourse.HomeworkCourseList.Where(x => x.BookType == bookType).Select(x => x.SubType).ToList();
         }
 
         public ICommand SubmitButtonClickedCommand => new FreshAwaitCommand(async (obj, tcs) =>
@@ -119,11 +52,5 @@ namespace Math.Teacher
             if (result.Code == RequestResultCode.Success)
                 await (CoreMethods as PopupablePageModelCoreMethods).PopPopupPageModel(result.Data.ToObject<int>());
         }
-
-        public ICommand ClosedCommand => new FreshAwaitCommand(async (obj, tcs) =>
-        {
-            await (CoreMethods as PopupablePageModelCoreMethods).PopPopupPageModel();
-            tcs.SetResult(true);
-        });
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using FreshMvvm;
 using Math.Shared;
@@ -108,15 +109,47 @@ namespace Math.Teacher
             tcs.SetResult(true);
         });
 
-        public ICommand DeleteClassCommand => null;
+        public ICommand DeleteClassCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await Popups.PushPopupPageModel<CustomAlertPageViewModel>(new CustomAlertPageData(AlertType.DeleteClass,
+                CustomAlertPageViewModel.Highlight("确定申请删除班级", "“" + ClassInfo.ClassName + "”", "吗？"), "申 请"));
+            tcs.SetResult(true);
+        });
 
-        public ICommand TransferClassCommand => null;
+        public ICommand TransferClassCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await Popups.PushPopupPageModel<TransferClassViewModel>(ClassInfo);
+            tcs.SetResult(true);
+        });
 
-        public ICommand UpgradeClassCommand => null;
+        public ICommand UpgradeClassCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await Popups.PushPopupPageModel<ClassCourseChangePageViewModel>(ClassInfo);
+            tcs.SetResult(true);
+        });
 
         public ICommand BatchSubscribeCommand => null;
 
-        public ICommand StudentTransferCommand => null;
+        public ICommand StudentTransferCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await Popups.PushPopupPageModel<TransferStudentPageViewModel>(new[] { (string)obj, _classId.ToString() });
+            tcs.SetResult(true);
+        });
+
+        /// <summary>
+        /// Deleting a class (op_code 3), changing its course (1) and transferring it (2) are
+        /// requests that the dean decides; the class waits for the decision.
+        /// </summary>
+        internal static async Task<bool> SendRequestToDean(IPageModelCoreMethods coreMethods, int opCode, int classId, Dictionary<string, string> para = null)
+        {
+            para = para ?? new Dictionary<string, string>();
+            para["op_code"] = opCode.ToString();
+            para["class_id"] = classId.ToString();
+            var result = await RestService.SendRequest(para, "class", "request");
+            if (result.Code == RequestResultCode.Success)
+                await coreMethods.DisplayAlert("提示", "申请已提交，请等待教务审批", "确定");
+            return result.Code == RequestResultCode.Success;
+        }
 
         /// <summary>
         /// The class's ranking, a page that the server serves, in the web popup.
@@ -143,6 +176,15 @@ namespace Math.Teacher
             if (returnedData is string newName)
             {
                 ClassInfo.ClassName = newName;
+            }
+            else if (returnedData is bool changed && changed)
+            {
+                LoadClass();
+            }
+            else if (returnedData is CustomAlertPageData request && request.Result && request.Type == AlertType.DeleteClass)
+            {
+                if (await SendRequestToDean(CoreMethods, 3, _classId))
+                    LoadClass();
             }
             else if (returnedData is CustomAlertPageData data && data.Result && data.Type == AlertType.DeleteStudent)
             {

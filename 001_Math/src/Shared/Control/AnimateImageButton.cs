@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using FFImageLoading.Forms;
 using Math.Shared.Effect;
@@ -7,13 +8,15 @@ using Xamarin.Forms;
 namespace Math.Shared.Control
 {
     /// <summary>
-    /// An image that shrinks while pressed and runs Command when released.
+    /// An image that shrinks while pressed, and runs Command and raises Tapped when released.
     /// </summary>
     public class AnimateImageButton : CachedImage, IAnimatableTouch
     {
         public static readonly BindableProperty CommandProperty = AnimatableTouch.CommandProperty<AnimateImageButton>();
         public static readonly BindableProperty CommandParameterProperty = AnimatableTouch.CommandParameterProperty<AnimateImageButton>();
         public static readonly BindableProperty ScaleFactorProperty = AnimatableTouch.ScaleFactorProperty<AnimateImageButton>();
+
+        public event EventHandler Tapped;
 
         public AnimateImageButton()
         {
@@ -40,7 +43,11 @@ namespace Math.Shared.Control
 
         public void TouchesBegan() => Scale = ScaleFactor;
 
-        public void TouchesEnded(Element sender) => AnimatableTouch.Ended(this, Command, CommandParameter);
+        public void TouchesEnded(Element sender)
+        {
+            AnimatableTouch.Ended(this, Command, CommandParameter);
+            Tapped?.Invoke(sender, EventArgs.Empty);
+        }
 
         public void TouchesCancelled() => Scale = 1;
     }
