@@ -35,11 +35,16 @@ namespace Math.Host
         public string GetDbFilePath(string filename) => Path.Combine(_dir, filename);
     }
 
-    class NativeFunctions : INativeFunctions
+    /// <summary>
+    /// The device's own functions; the camera permission is granted unless the user refuses it.
+    /// </summary>
+    public class NativeFunctions : INativeFunctions
     {
-        public Task<bool> RequestZxingPermission() => Task.FromResult(true);
+        public bool CameraPermission { get; set; } = true;
 
-        public Task<bool> GetZxingPermission() => Task.FromResult(true);
+        public Task<bool> RequestZxingPermission() => Task.FromResult(CameraPermission);
+
+        public Task<bool> GetZxingPermission() => Task.FromResult(CameraPermission);
 
         public string AppVersionName() => typeof(MathApp).Assembly.GetName().Version.ToString(3);
     }

@@ -135,7 +135,7 @@ namespace Math.Host
 
             protected override void EnableTimer()
             {
-                _timer = new Timer(_ => _ui.Post(__ => SendSignals(), null), null, 16, 16);
+                _timer = new Timer(_ => _ui.PostTick(() => SendSignals()), null, 16, 16);
             }
 
             protected override void DisableTimer()

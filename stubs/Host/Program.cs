@@ -61,7 +61,7 @@ namespace Math.Host
                 case "back":
                     return Ui.Invoke(() => Screen.Back());
                 case "scan":
-                    return "(no camera is open)";
+                    return Ui.Invoke(() => Screen.Scan(line.Trim().Substring(4).Trim()));
                 case "pick":
                     return "(no photo picker is open)";
                 default:

@@ -9,7 +9,9 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
+using Math.Shared;
 using Math.Shared.Interface;
+using Math.Teacher;
 using Math.Teacher.Control;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -38,21 +40,21 @@ namespace Math.Host
         public bool WaitingForUser => _alert != null || _sheet != null;
 
         /// <summary>
-        /// The pages shown, from the application's root to the top page.
+        /// The pages shown, from the application's root to the top page, then the popups over them.
         /// </summary>
         public List<Page> ShownPages()
         {
             var pages = new List<Page>();
             Page page = Application.Current?.MainPage;
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                page = PopupNavigation.Instance.PopupStack.Last();
-            else if (page != null && page.Navigation.ModalStack.Count > 0)
+            if (page != null && page.Navigation.ModalStack.Count > 0)
                 page = page.Navigation.ModalStack.Last();
             while (page != null)
             {
                 pages.Add(page);
                 page = (page as IPageContainer<Page>)?.CurrentPage;
             }
+            // Popups lie over the pages, which stay shown under them.
+            pages.AddRange(PopupNavigation.Instance.PopupStack);
             return pages;
         }
 
@@ -100,19 +102,18 @@ namespace Math.Host
                 return sb.ToString();
             }
             var pages = ShownPages();
-            var tabs = pages.OfType<TabbedPage>().LastOrDefault();
-            if (tabs != null)
+            var top = pages.LastOrDefault();
+            if (top?.Parent is TabbedPage tabs)
             {
                 sb.Append("tabs:");
                 foreach (var child in tabs.Children)
                     sb.Append(" " + Target(child, number) + child.Title + (child == tabs.CurrentPage ? "*" : ""));
                 sb.AppendLine();
             }
-            var top = pages.LastOrDefault();
             if (top == null) return sb.ToString();
             sb.AppendLine("== " + (string.IsNullOrEmpty(top.Title) ? top.GetType().Name : top.Title) + " ==");
-            Enable(pages[0]);
             Enable(Application.Current.MainPage);
+            Enable(top);
             top.Layout(new Rectangle(0, 0, HostPlatform.Width, HostPlatform.Height));
             if (top is ContentPage content && content.Content != null)
                 Walk(content.Content, 0, sb, number, false);
@@ -158,6 +159,9 @@ namespace Math.Host
                     var placeholder = input is Entry e ? e.Placeholder : (input as Editor)?.Placeholder;
                     sb.AppendLine(indent + Target(input, number) + "<" + placeholder + "> " + value);
                     return;
+                case TitleView formula:
+                    sb.AppendLine(indent + "(formula " + CommonConstant.TextToLaTex(formula.Content) + ", " + Picture(formula.Source) + ")");
+                    return;
                 case WebView web:
                     sb.AppendLine(indent + "(web page: " + (web.Source as UrlWebViewSource)?.Url + ")");
                     return;
@@ -183,6 +187,11 @@ namespace Math.Host
                 WalkItems(items, items.ItemsSource, items.ItemTemplate, depth, sb, number, insideTarget);
                 return;
             }
+            if (element is ListView listView)
+            {
+                WalkItems(listView, listView.ItemsSource, listView.ItemTemplate, depth, sb, number, insideTarget);
+                return;
+            }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Walk(child, depth + 1, sb, number, insideTarget);
         }
@@ -203,6 +212,36 @@ namespace Math.Host
                 foreach (var text in TextOf(child))
                     yield return text;
             }
+        }
+
+        /// <summary>
+        /// A picture drawn in code, loaded as an image renderer loads it: its size.
+        /// </summary>
+        static string Picture(ImageSource source)
+        {
+            if (!(source is StreamImageSource stream)) return "no picture";
+            using (var data = System.Threading.Tasks.Task.Run(() => ((IStreamImageSource)stream).GetStreamAsync()).Result)
+            using (var bitmap = data == null ? null : SkiaSharp.SKBitmap.Decode(data))
+                return bitmap == null ? "no picture" : "picture " + bitmap.Width + "x" + bitmap.Height;
+        }
+
+        /// <summary>
+        /// The camera reads text: the scanner that scans on the screen shown takes it.
+        /// </summary>
+        public string Scan(string text)
+        {
+            var scanner = Descendants(TopPage).OfType<ZXing.Net.Mobile.Forms.ZXingScannerView>().FirstOrDefault();
+            if (scanner == null || !scanner.RaiseScanResult(new ZXing.Result(text, null, null, ZXing.BarcodeFormat.QR_CODE)))
+                return "(no camera is open)";
+            return null;
+        }
+
+        static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                foreach (var descendant in Descendants(child))
+                    yield return descendant;
         }
 
         /// <summary>

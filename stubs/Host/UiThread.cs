@@ -8,9 +8,10 @@ namespace Math.Host
 {
     public sealed class UiThread : SynchronizationContext
     {
-        readonly BlockingCollection<(SendOrPostCallback, object)> _queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        readonly BlockingCollection<(SendOrPostCallback, object, bool)> _queue = new BlockingCollection<(SendOrPostCallback, object, bool)>();
         readonly Thread _thread;
         int _operations;
+        int _queued;
         volatile bool _busy;
         long _lastWork = Environment.TickCount64;
 
@@ -25,9 +26,9 @@ namespace Math.Host
         void Run()
         {
             SetSynchronizationContext(this);
-            foreach (var (callback, state) in _queue.GetConsumingEnumerable())
+            foreach (var (callback, state, isWork) in _queue.GetConsumingEnumerable())
             {
-                _busy = true;
+                _busy = isWork;
                 try
                 {
                     callback(state);
@@ -38,13 +39,26 @@ namespace Math.Host
                 }
                 finally
                 {
-                    _lastWork = Environment.TickCount64;
-                    _busy = false;
+                    if (isWork)
+                    {
+                        _lastWork = Environment.TickCount64;
+                        Interlocked.Decrement(ref _queued);
+                        _busy = false;
+                    }
                 }
             }
         }
 
-        public override void Post(SendOrPostCallback d, object state) => _queue.Add((d, state));
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            Interlocked.Increment(ref _queued);
+            _queue.Add((d, state, true));
+        }
+
+        /// <summary>
+        /// The animation ticks, which don't keep the app from being idle.
+        /// </summary>
+        public void PostTick(Action tick) => _queue.Add((_ => tick(), null, false));
 
         public override void Send(SendOrPostCallback d, object state)
         {
@@ -91,7 +105,7 @@ namespace Math.Host
             var start = Environment.TickCount64;
             while (Environment.TickCount64 - start < timeoutMs)
             {
-                if (_queue.Count == 0 && !_busy && Environment.TickCount64 - _lastWork > 50
+                if (Volatile.Read(ref _queued) == 0 && !_busy && Environment.TickCount64 - _lastWork > 50
                     && (Volatile.Read(ref _operations) <= 0 || waitingForUser()))
                     return;
                 Thread.Sleep(5);

@@ -10,6 +10,10 @@ namespace Rg.Plugins.Popup.Pages
 {
     public class PopupPage : ContentPage
     {
+        /// <summary>
+        /// Whether a touch outside the content closes the popup; the host has no such touch.
+        /// </summary>
+        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
     }
 }
 

@@ -197,6 +197,35 @@ namespace Math.Server
                 return Ok(request.Id);
             });
 
+            string Absolute(Call call, string path) => string.IsNullOrEmpty(path) || !path.StartsWith("/") ? path
+                : $"{call.Context.Request.Scheme}://{call.Context.Request.Host}{path}";
+
+            // The address of the answer pictures, in Base64 as the app expects it.
+            Post("/common/answer_image_url", call => Ok(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Absolute(call, "/answer_images/")))), needUser: false);
+
+            Post("/code/read", call =>
+            {
+                var code = call.Store.ScanCodes.FirstOrDefault(c => c.Code == call["code"]);
+                if (code == null) return Fail(404, "无法识别的二维码");
+                return Ok(new Dictionary<string, object>
+                {
+                    ["operation"] = code.Operation, ["content_type"] = code.ContentType, ["title"] = code.Title, ["answers"] = code.Answers,
+                    ["question_url"] = Absolute(call, code.QuestionUrl), ["analys_image"] = code.AnalysImage, ["video_url"] = Absolute(call, code.VideoUrl)
+                });
+            });
+
+            Post("/code/desktop_login", call =>
+            {
+                if (!call.Store.ScanCodes.Any(c => c.Code == call["code"] && c.Operation == 10)) return Fail(404, "无法识别的二维码");
+                call.Store.DesktopSessions[call["code"]] = call.User.Id;
+                return Ok();
+            });
+
+            // The pages that the codes point at, shown in the app's web popup.
+            app.MapGet("/questions/{id}", (string id) => Results.Content($"<html><body><h1>题目 {id}</h1></body></html>", "text/html; charset=utf-8"));
+            app.MapGet("/answer_images/{name}", (string name) => Results.Content($"<html><body><h1>解析 {name}</h1></body></html>", "text/html; charset=utf-8"));
+            app.MapGet("/videos/{id}", (string id) => Results.Content($"<html><body><h1>视频讲解 {id}</h1></body></html>", "text/html; charset=utf-8"));
+
             Post("/message/login", call => Ok());
 
             Post("/message/poll", call =>

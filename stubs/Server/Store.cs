@@ -70,6 +70,21 @@ namespace Math.Server
         public int State { get; set; }
     }
 
+    /// <summary>
+    /// A QR code that the server knows: operation is a CodeOperationType, contentType a CodeContentType.
+    /// </summary>
+    public class ScanCode
+    {
+        public string Code { get; set; }
+        public int Operation { get; set; }
+        public int ContentType { get; set; }
+        public string Title { get; set; }
+        public JsonElement? Answers { get; set; }
+        public string QuestionUrl { get; set; }
+        public string AnalysImage { get; set; }
+        public string VideoUrl { get; set; }
+    }
+
     public class School
     {
         public string Name { get; set; }
@@ -82,6 +97,12 @@ namespace Math.Server
         public List<Course> Courses { get; set; } = new();
         public List<SchoolClass> Classes { get; set; } = new();
         public List<ClassRequest> Requests { get; set; } = new();
+        public List<ScanCode> ScanCodes { get; set; } = new();
+
+        /// <summary>
+        /// Desktop sign-in code -> the user signed in there.
+        /// </summary>
+        public Dictionary<string, string> DesktopSessions { get; } = new();
 
         public bool IsWaiting(SchoolClass c) => Requests.Any(r => r.ClassId == c.Id && r.State == 0);
 

@@ -30,13 +30,15 @@ namespace Math.Teacher
         }
 
         /// <summary>
-        /// After sign-in: the main tabs, starting on the class list.
+        /// After sign-in: the main tabs, scanning and the class list, starting on the class list.
         /// </summary>
         public static void ShowMain()
         {
+            var codePage = ResolvePageModel<CodeProcessPageViewModel>();
+            codePage.Title = "扫码";
             var classPage = ResolvePageModel<ToClassPageViewModel>();
             classPage.Title = "班级";
-            var tabs = new MainTabbedPage { Children = { classPage } };
+            var tabs = new MainTabbedPage { Children = { codePage, classPage } };
             tabs.CurrentPage = classPage;
             Current.MainPage = new NavigationPage(tabs);
         }

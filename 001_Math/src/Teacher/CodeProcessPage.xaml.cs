@@ -146,6 +146,23 @@ namespace Math.Teacher
             Navigation.PushModalAsync(scanPage, false);
         }
 
+        private CameraResolution GetCameraResolution(List<CameraResolution> availableResolutions)
+        {
+            _selectedResolution = NearestToScreen(availableResolutions);
+            return _selectedResolution;
+        }
+
+        /// <summary>
+        /// The camera resolution whose shape is nearest to the screen's, as the scanner fills the
+        /// screen; null when the camera offers none.
+        /// </summary>
+        internal static CameraResolution NearestToScreen(List<CameraResolution> availableResolutions)
+        {
+            var screen = MathApp.ScreenHeight / MathApp.ScreenWidth;
+            return availableResolutions?.OrderBy(r => System.Math.Abs((double)System.Math.Max(r.Width, r.Height) / System.Math.Min(r.Width, r.Height) - screen))
+                .ThenByDescending(r => r.Width * r.Height).FirstOrDefault();
+        }
+
         private void ScanPage_OnScanResult(Result result)
         {
             // A result queued before the handler was detached can arrive after scanPage is

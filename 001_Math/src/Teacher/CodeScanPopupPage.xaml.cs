@@ -6,7 +6,6 @@ using ZXing;
 using ZXing.Mobile;
 using Math.Shared.Model;
 using Math.Shared.Service;
-using Math.Shared.ViewModel;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Forms;
 using Xamarin.Essentials;
@@ -122,6 +121,12 @@ namespace Math.Teacher
         {
             base.OnDisappearing();
             zxing.IsScanning = false;
+        }
+
+        private CameraResolution GetCameraResolution(System.Collections.Generic.List<CameraResolution> availableResolutions)
+        {
+            _selectedResolution = CodeProcessPage.NearestToScreen(availableResolutions);
+            return _selectedResolution;
         }
 
         private void Container_SizeChanged(object sender, EventArgs e)

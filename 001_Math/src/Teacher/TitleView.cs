@@ -1,5 +1,4 @@
 using System.IO;
-using CSharpMath.Rendering.FrontEnd;
 using CSharpMath.SkiaSharp;
 using FFImageLoading.Forms;
 using Math.Shared;
