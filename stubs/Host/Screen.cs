@@ -22,6 +22,18 @@ namespace Math.Host
 {
     public class Screen
     {
+        class ListRow
+        {
+            public ListRow(ListView list, int index)
+            {
+                List = list;
+                Index = index;
+            }
+
+            public ListView List { get; }
+            public int Index { get; }
+        }
+
         readonly List<object> _targets = new List<object>();
         readonly ConditionalWeakTable<object, Dictionary<object, View>> _itemViews = new ConditionalWeakTable<object, Dictionary<object, View>>();
         List<Page> _shown = new List<Page>();
@@ -277,8 +289,17 @@ namespace Math.Host
                 Enable(view);
                 view.Layout(new Rectangle(0, 0, list.Width > 0 ? list.Width : HostPlatform.Width, list.Height > 0 ? list.Height : HostPlatform.Height / 2));
                 var current = list is CarouselView carousel && carousel.Position == index ? " *" : "";
-                sb.AppendLine(new string(' ', depth * 2 + 2) + "- item " + (index + 1) + current);
-                Walk(view, depth + 2, sb, number, insideTarget);
+                if (list is ListView listView)
+                {
+                    // A list view's rows are touched as rows.
+                    sb.AppendLine(new string(' ', depth * 2 + 2) + Target(new ListRow(listView, index), number) + string.Join(" ", TextOf(view)));
+                    Walk(view, depth + 2, sb, number, true);
+                }
+                else
+                {
+                    sb.AppendLine(new string(' ', depth * 2 + 2) + "- item " + (index + 1) + current);
+                    Walk(view, depth + 2, sb, number, insideTarget);
+                }
                 index++;
             }
         }
@@ -298,6 +319,10 @@ namespace Math.Host
                 var sheet = _sheet;
                 _sheet = null;
                 sheet.SetResult((string)target);
+            }
+            else if (target is ListRow row)
+            {
+                row.List.NotifyRowTapped(row.Index);
             }
             else if (target is Page tab)
             {

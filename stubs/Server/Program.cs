@@ -226,6 +226,92 @@ namespace Math.Server
             app.MapGet("/answer_images/{name}", (string name) => Results.Content($"<html><body><h1>解析 {name}</h1></body></html>", "text/html; charset=utf-8"));
             app.MapGet("/videos/{id}", (string id) => Results.Content($"<html><body><h1>视频讲解 {id}</h1></body></html>", "text/html; charset=utf-8"));
 
+            // The dean's pages: the school's requests and teachers.
+            bool IsDean(Call call) => call.User.Role == 3;
+
+            Post("/news/list", call => !IsDean(call) ? Fail(401, "仅教务主任可用") : Ok(call.Store.Requests.Where(r => !r.Deleted).OrderByDescending(r => r.SendTime).Select(r =>
+            {
+                var found = call.Store.Classes.FirstOrDefault(c => c.Id == r.ClassId);
+                return new Dictionary<string, object>
+                {
+                    // A request that waits for the decision has its id, a decided one the id negated.
+                    ["id"] = r.State == 0 ? r.Id : -r.Id, ["op_code"] = r.OpCode, ["teacher_name"] = call.Store.UserOf(r.TeacherId)?.Name,
+                    ["class_name"] = found?.ClassName ?? "", ["to_name"] = call.Store.UserOf(r.ToTeacherId)?.Name ?? "",
+                    ["atta_data"] = r.AttaData, ["send_time"] = r.SendTime, ["is_read"] = r.IsRead
+                };
+            })));
+
+            ClassRequest RequestOf(Call call) => IsDean(call) && int.TryParse(call["id"], out var id) ? call.Store.Requests.FirstOrDefault(r => r.Id == System.Math.Abs(id)) : null;
+
+            Post("/news/read", call =>
+            {
+                var request = RequestOf(call);
+                if (request == null) return Fail(404, "消息不存在");
+                request.IsRead = true;
+                return Ok();
+            });
+
+            Post("/news/delete", call =>
+            {
+                var request = RequestOf(call);
+                if (request == null || request.State == 0) return Fail(414, "等待审批的申请不能删除");
+                request.Deleted = true;
+                return Ok();
+            });
+
+            // Approving applies the request: the class goes, changes course or moves to the other teacher.
+            Post("/class/decide", call =>
+            {
+                var request = RequestOf(call);
+                if (request == null || request.State != 0) return Fail(414, "该申请已处理");
+                var found = call.Store.Classes.First(c => c.Id == request.ClassId);
+                var approve = call["approve"] == "1";
+                request.State = approve ? 1 : 2;
+                if (approve && request.OpCode == 3) call.Store.Classes.Remove(found);
+                if (approve && request.OpCode == 1) found.CourseId = int.Parse(request.AttaData.Split(',')[1]);
+                if (approve && request.OpCode == 2) found.TeacherId = request.ToTeacherId;
+                call.Store.Notify(request.TeacherId, 108, request.Id.ToString(), "班级管理审批结果",
+                    $"您对班级“{found.ClassName}”的申请{(approve ? "已通过" : "未通过")}");
+                return Ok();
+            });
+
+            Post("/school/info", call => Ok(new Dictionary<string, object> { ["name"] = call.Store.School.Name, ["team_name"] = call.Store.School.TeamName }));
+
+            Post("/school/team_name", call =>
+            {
+                if (!IsDean(call)) return Fail(401, "仅教务主任可用");
+                if (string.IsNullOrWhiteSpace(call["name"])) return Fail(414, "请输入教务组名");
+                call.Store.School.TeamName = call["name"].Trim();
+                return Ok();
+            });
+
+            Post("/school/find_teacher", call =>
+            {
+                var user = call.Store.Users.FirstOrDefault(u => u.Username == call["phone"]);
+                return user == null ? Fail(404, "未找到该手机号的老师") : Ok(call.Store.TeacherJson(user));
+            });
+
+            Post("/school/change_teacher", call =>
+            {
+                var from = call.Store.UserOf(call["old_id"]);
+                var to = call.Store.UserOf(call["new_id"]);
+                if (!IsDean(call) || from == null || to == null || from == to) return Fail(414, "账号不正确");
+                foreach (var c in call.Store.Classes.Where(c => c.TeacherId == from.Id))
+                    c.TeacherId = to.Id;
+                return Ok();
+            });
+
+            Post("/school/accounts", call => !IsDean(call) ? Fail(401, "仅教务主任可用")
+                : Ok(call.Store.Users.Select(u => new { u.Id, u.Name, UserName = u.Username, u.HeadImage, u.TermDate })));
+
+            Post("/school/resubscribe", call =>
+            {
+                var ids = call["ids"].Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+                if (!IsDean(call) || ids.Count == 0 || ids.Any(id => call.Store.UserOf(id) == null)) return Fail(414, "请选择要延期的教师账号");
+                call.Store.Resubscriptions.Add(ids);
+                return Ok();
+            });
+
             Post("/message/login", call => Ok());
 
             Post("/message/poll", call =>

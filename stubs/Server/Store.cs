@@ -11,6 +11,7 @@ namespace Math.Server
         public string Name { get; set; }
         public int Role { get; set; }
         public string HeadImage { get; set; } = "default_avatar.png";
+        public string TermDate { get; set; }
     }
 
     public class Student
@@ -68,6 +69,13 @@ namespace Math.Server
         /// 0 waiting, 1 approved, 2 refused.
         /// </summary>
         public int State { get; set; }
+
+        public bool IsRead { get; set; }
+
+        /// <summary>
+        /// Deleted from the dean's messages.
+        /// </summary>
+        public bool Deleted { get; set; }
     }
 
     /// <summary>
@@ -88,6 +96,11 @@ namespace Math.Server
     public class School
     {
         public string Name { get; set; }
+
+        /// <summary>
+        /// The name of the school's teaching group, which the dean sets.
+        /// </summary>
+        public string TeamName { get; set; }
     }
 
     public class Store
@@ -98,6 +111,11 @@ namespace Math.Server
         public List<SchoolClass> Classes { get; set; } = new();
         public List<ClassRequest> Requests { get; set; } = new();
         public List<ScanCode> ScanCodes { get; set; } = new();
+
+        /// <summary>
+        /// The dean's requests to extend teachers' accounts: the teachers' ids.
+        /// </summary>
+        public List<List<string>> Resubscriptions { get; } = new();
 
         /// <summary>
         /// Desktop sign-in code -> the user signed in there.

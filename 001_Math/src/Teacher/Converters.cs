@@ -51,4 +51,28 @@ namespace Math.Teacher
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
+
+    /// <summary>
+    /// Bold while a message is unread.
+    /// </summary>
+    public class BoolToBoldConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is bool read && read ? FontAttributes.None : FontAttributes.Bold;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// True for a number above zero; ConverterParameter True inverts it.
+    /// </summary>
+    public class IntToBoolWithBoolParameterConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var positive = value is int i && i > 0;
+            return bool.TryParse(parameter?.ToString(), out var invert) && invert ? !positive : positive;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
 }

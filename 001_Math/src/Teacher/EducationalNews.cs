@@ -105,6 +105,21 @@ namespace Math.Teacher
             }
         }
 
+        [JsonProperty(PropertyName = "is_read")]
+        public bool IsRead { get; set; }
+
+        /// <summary>
+        /// What the request asks, by its op_code.
+        /// </summary>
+        [JsonIgnore]
+        public string Title => OPCode == 1 ? "课程变更申请" : OPCode == 2 ? "班级转让申请" : OPCode == 3 ? "班级删除申请" : "教务信息";
+
+        [JsonIgnore]
+        public string FromUser => SenderName;
+
+        [JsonIgnore]
+        public string Content => NewsDetail;
+
         [JsonIgnore]
         public string LocalTime => Extensions.ServerTimeToLocal(SendTime).ToString("yyyy-MM-dd HH:mm");
 

@@ -18,7 +18,13 @@ namespace Math.Teacher
 
         public void OnSysNotificationReceived(MessageAttach attach)
         {
-            Device.BeginInvokeOnMainThread(() => GlobalData.Current.RaiseNotifyMessageComming(attach));
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                GlobalData.Current.RaiseNotifyMessageComming(attach);
+                // A request or a message for the dean marks the 教务管理 button.
+                if (attach.SubType == ImMessageSubType.ClassAdmin || attach.SubType == ImMessageSubType.CommonMessage)
+                    GlobalData.Current.RaiseCommonMessageAdded(attach.Data);
+            });
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Math.Shared.Control;
-using Math.ViewModels;
 
 namespace Math.Teacher
 {

@@ -70,6 +70,30 @@ namespace Math.Teacher
             LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
         }
 
+        /// <summary>
+        /// The dean's pages, offered in a list.
+        /// </summary>
+        public ICommand DeanCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            var popups = CoreMethods as PopupablePageModelCoreMethods;
+            switch (await CoreMethods.DisplayActionSheet("教务管理", "取消", null, "教务信息", "教师管理", "教务组名称", "教师账号延期"))
+            {
+                case "教务信息":
+                    await popups.PushPopupPageModel<CommonMessageListPageViewModel>();
+                    break;
+                case "教师管理":
+                    await CoreMethods.PushPageModel<TeacherListPageViewModel>();
+                    break;
+                case "教务组名称":
+                    await popups.PushPopupPageModel<SetTeacherTeamNamePageViewModel>();
+                    break;
+                case "教师账号延期":
+                    await popups.PushPopupPageModel<ResubscribeTeacherListPageViewModel>();
+                    break;
+            }
+            tcs.SetResult(true);
+        });
+
         public ICommand AddClassCommand => new FreshAwaitCommand(async (obj, tcs) =>
         {
             await (CoreMethods as PopupablePageModelCoreMethods).PushPopupPageModel<CreateClassPageViewModel>();

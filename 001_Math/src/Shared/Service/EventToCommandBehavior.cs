@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Windows.Input;
 using Xamarin.Forms;
 
-namespace Math.Shared.Control
+namespace Math.Shared.Service
 {
     /// <summary>
     /// Runs Command when the view raises the event named EventName, with the event's arguments.
