@@ -99,6 +99,11 @@ namespace Math.Host
             UpdateShown();
             _targets.Clear();
             var sb = new StringBuilder();
+            var pages = ShownPages();
+            var top = pages.LastOrDefault();
+            // Shown pages are enabled first: an alert that waited for that comes now.
+            if (Application.Current?.MainPage != null) Enable(Application.Current.MainPage);
+            if (top != null) Enable(top);
             if (_alert != null)
             {
                 sb.AppendLine("** " + _alert.Title + ": " + _alert.Message);
@@ -113,8 +118,6 @@ namespace Math.Host
                     sb.AppendLine(Target(button, number) + button);
                 return sb.ToString();
             }
-            var pages = ShownPages();
-            var top = pages.LastOrDefault();
             if (top?.Parent is TabbedPage tabs)
             {
                 sb.Append("tabs:");
@@ -124,8 +127,6 @@ namespace Math.Host
             }
             if (top == null) return sb.ToString();
             sb.AppendLine("== " + (string.IsNullOrEmpty(top.Title) ? top.GetType().Name : top.Title) + " ==");
-            Enable(Application.Current.MainPage);
-            Enable(top);
             top.Layout(new Rectangle(0, 0, HostPlatform.Width, HostPlatform.Height));
             if (top is ContentPage content && content.Content != null)
                 Walk(content.Content, 0, sb, number, false);

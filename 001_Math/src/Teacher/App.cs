@@ -23,8 +23,15 @@ namespace Math.Teacher
             ShowLogin();
         }
 
+        /// <summary>
+        /// The sign-in page; whoever was signed in is signed out, and their sessions leave the list.
+        /// </summary>
         public static void ShowLogin()
         {
+            DependencyService.Get<Math.Shared.Interface.IMessagingManager>().Logout();
+            GlobalData.Current.MessageList.Clear();
+            GlobalData.Current.NewMessageCount = 0;
+            GlobalData.Current.CommonMessageBadge = 0;
             MathApp.LoginInfo = null;
             Current.MainPage = new NavigationPage(ResolvePageModel<LoginPageViewModel>());
         }

@@ -24,6 +24,12 @@ namespace Math.Teacher
                 // A request or a message for the dean marks the 教务管理 button.
                 if (attach.SubType == ImMessageSubType.ClassAdmin || attach.SubType == ImMessageSubType.CommonMessage)
                     GlobalData.Current.RaiseCommonMessageAdded(attach.Data);
+                // A frozen account is signed out, and told why.
+                if (attach.SubType == ImMessageSubType.AccountStop)
+                {
+                    App.ShowLogin();
+                    Application.Current.MainPage.DisplayAlert("提示", attach.Msg, "确定");
+                }
             });
         }
     }

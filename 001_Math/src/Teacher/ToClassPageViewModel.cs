@@ -67,8 +67,30 @@ namespace Math.Teacher
         protected override void ViewIsAppearing(object sender, System.EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
+            GlobalData.Current.NotifyMessageComming += OnMessageComming;
             LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
         }
+
+        protected override void ViewIsDisappearing(object sender, System.EventArgs e)
+        {
+            GlobalData.Current.NotifyMessageComming -= OnMessageComming;
+            base.ViewIsDisappearing(sender, e);
+        }
+
+        /// <summary>
+        /// A student joined or left a class, or the dean decided a request: the list is loaded again.
+        /// </summary>
+        void OnMessageComming(MessageAttach msg)
+        {
+            if (msg.SubType == ImMessageSubType.ClassStudentUpdate || msg.SubType == ImMessageSubType.ClassAdminResult)
+                LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
+        }
+
+        public ICommand MessageCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await CoreMethods.PushPageModel<MessageListPageViewModel>();
+            tcs.SetResult(true);
+        });
 
         /// <summary>
         /// The dean's pages, offered in a list.

@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using Math.Server;
+using Math.Shared.Model;
+using Math.Shared.Service;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Math.Teacher.Tests
+{
+    [Collection("app")]
+    public class MessageTests
+    {
+        readonly AppFixture _app;
+
+        public MessageTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        Store Store => _app.Server.Services.GetRequiredService<Store>();
+
+        /// <summary>
+        /// The messaging service polls the server each second.
+        /// </summary>
+        string WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!_app.OnUi(condition) && watch.ElapsedMilliseconds < 10000)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(_app.OnUi(condition));
+            return _app.Phone.Show();
+        }
+
+        [Fact]
+        public void ARequestReachesTheDeansListBadgeAndRequestsPage()
+        {
+            _app.SignIn("13800000001");
+            Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "77", "班级管理审批", "褚老师提交了班级的申请");
+            WaitFor(() => GlobalData.Current.NewMessageCount == 1 && GlobalData.Current.CommonMessageBadge == 1);
+            var screen = _app.Tap("xinxi.png");
+            Assert.Contains("班级管理审批", screen);
+            Assert.Contains("褚老师提交了班级的申请", screen);
+            screen = _app.Tap("班级管理审批");
+            Assert.Contains("去看看", screen);
+            Assert.Equal(0, GlobalData.Current.NewMessageCount);
+            Assert.Contains("教务信息", _app.Tap("去看看"));
+        }
+
+        [Fact]
+        public void SessionsAreOnePerSubtypeAndDataAndStayStored()
+        {
+            _app.SignIn("13800000005");
+            Store.Notify("5", (int)ImMessageSubType.ClassStudentUpdate, "4", "班级学生变动", "第一条");
+            Store.Notify("5", (int)ImMessageSubType.ClassStudentUpdate, "4", "班级学生变动", "第二条");
+            Store.Notify("5", (int)ImMessageSubType.ClassAdminResult, "9", "班级管理审批结果", "您的申请已通过");
+            WaitFor(() => GlobalData.Current.MessageList.Count == 2);
+            Assert.Equal(2, GlobalData.Current.NewMessageCount);
+            Assert.Equal("第二条", GlobalData.Current.MessageList.Single(x => x.SessionId == "ClassStudentUpdate4").Outline);
+
+            _app.Tap("xinxi.png");
+            _app.Tap("您的申请已通过");
+            Assert.Equal(1, GlobalData.Current.NewMessageCount);
+            _app.Tap("确定");
+            var screen = _app.Do("tap " + (_app.Find("第二条") + 1));
+            Assert.DoesNotContain("第二条", screen);
+            Assert.Equal(0, GlobalData.Current.NewMessageCount);
+
+            _app.SignIn("13800000002");
+            Assert.Empty(GlobalData.Current.MessageList);
+            _app.SignIn("13800000005");
+            WaitFor(() => GlobalData.Current.MessageList.Count == 1);
+            var session = GlobalData.Current.MessageList.Single();
+            Assert.Equal("ClassAdminResult9", session.SessionId);
+            Assert.False(session.IsUnread);
+        }
+
+        [Fact]
+        public void AFrozenAccountIsSignedOutWithTheMessage()
+        {
+            _app.SignIn("13800000003");
+            Store.Notify("3", (int)ImMessageSubType.AccountStop, "3", "账户冻结", "您的账号已被冻结");
+            var screen = WaitFor(() => MathApp.LoginInfo == null);
+            Assert.Contains("您的账号已被冻结", screen);
+            Assert.Contains("<登录用的手机号>", _app.Do("tap 1"));
+        }
+    }
+}
