@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using Math.Shared;
+using CircleBadge = Math.Shared.Control.CircleBadge;
 using Math.Shared.Interface;
 using Math.Teacher;
 using Math.Teacher.Control;
@@ -192,6 +193,9 @@ namespace Math.Host
                 var mark = check != null && check.PropertyType == typeof(bool) ? ((bool)check.GetValue(element) ? "[x] " : "[ ] ") : "";
                 var text = element is Label own ? own.FormattedText?.ToString() ?? own.Text : element is Button button ? button.Text : string.Join(" ", TextOf(element));
                 if (string.IsNullOrEmpty(text)) text = mark + string.Join(" ", ImagesOf(element));
+                // A badge that shows shows its number.
+                foreach (var badge in Descendants(element).OfType<CircleBadge>().Where(b => b.IsVisible))
+                    text += " (badge " + badge.Number + ")";
                 sb.AppendLine(indent + Target(element, number) + text + (element is VisualElement { IsEnabled: false } ? " (disabled)" : ""));
                 insideTarget = true;
             }
