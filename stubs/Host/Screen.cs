@@ -173,6 +173,9 @@ namespace Math.Host
                     var placeholder = input is Entry e ? e.Placeholder : (input as Editor)?.Placeholder;
                     sb.AppendLine(indent + Target(input, number) + "<" + placeholder + "> " + value);
                     return;
+                case CircleBadge badge:
+                    if (!insideTarget) sb.AppendLine(indent + "(badge " + badge.Number + ")");
+                    return;
                 case TitleView formula:
                     sb.AppendLine(indent + "(formula " + CommonConstant.TextToLaTex(formula.Content) + ", " + Picture(formula.Source) + ")");
                     return;

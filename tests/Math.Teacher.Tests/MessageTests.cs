@@ -40,7 +40,7 @@ namespace Math.Teacher.Tests
             Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "77", "班级管理审批", "褚老师提交了班级的申请");
             var screen = WaitFor(() => GlobalData.Current.NewMessageCount == 1 && GlobalData.Current.CommonMessageBadge == 1);
             Assert.Contains("(xinxi.png) (badge 1)", screen);
-            Assert.Contains("教务管理 (badge 1)", screen);
+            Assert.Matches(@"教务管理\s+\(badge 1\)", screen);
             screen = _app.Tap("xinxi.png");
             Assert.Contains("班级管理审批", screen);
             Assert.Contains("褚老师提交了班级的申请", screen);
