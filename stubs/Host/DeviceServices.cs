@@ -53,7 +53,7 @@ namespace Math.Host
     /// The sign-in and messaging service: signs in to the server stand-in with the app's session
     /// and polls it for the user's notifications, which it hands to its MessageObserver.
     /// </summary>
-    class MessagingManager : IMessagingManager
+    public class MessagingManager : IMessagingManager
     {
         CancellationTokenSource _polling;
 

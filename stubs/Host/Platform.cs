@@ -21,10 +21,12 @@ namespace Math.Host
         public const double Width = 360, Height = 640;
 
         readonly UiThread _ui;
+        readonly string _dataDir;
 
-        HostPlatform(UiThread ui)
+        HostPlatform(UiThread ui, string dataDir)
         {
             _ui = ui;
+            _dataDir = dataDir;
         }
 
         /// <summary>
@@ -35,7 +37,7 @@ namespace Math.Host
             MathApp.ScreenWidth = Width;
             MathApp.ScreenHeight = Height;
             MathApp.SafeTopMargin = 30d;
-            Device.PlatformServices = new HostPlatform(ui);
+            Device.PlatformServices = new HostPlatform(ui, dataDir);
             Device.Info = new HostDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
@@ -83,7 +85,7 @@ namespace Math.Host
                 return new MemoryStream(await client.GetByteArrayAsync(uri, cancellationToken));
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the host");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new StorageFolder(Path.Combine(_dataDir, "storage"));
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("(opens " + uri + ")");
 
@@ -121,6 +123,34 @@ namespace Math.Host
                 default:
                     return new SizeRequest(new Size(40, 40));
             }
+        }
+
+        /// <summary>
+        /// The app's own storage, where Forms caches downloaded images: a folder of the data folder.
+        /// </summary>
+        class StorageFolder : IIsolatedStorageFile
+        {
+            readonly string _root;
+
+            public StorageFolder(string root)
+            {
+                _root = root;
+                Directory.CreateDirectory(root);
+            }
+
+            string Full(string path) => Path.Combine(_root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
 
         class HostTicker : Ticker

@@ -63,7 +63,7 @@ namespace Math.Host
                 case "scan":
                     return Ui.Invoke(() => Screen.Scan(line.Trim().Substring(4).Trim()));
                 case "pick":
-                    return "(no photo picker is open)";
+                    return Ui.Invoke(() => Screen.Pick(line.Trim().Substring(4).Trim()));
                 default:
                     return "commands: tap N | type N TEXT | back | scan TEXT | pick PATH | quit";
             }

@@ -50,7 +50,9 @@ namespace Math.Host
         /// <summary>
         /// An alert or an action sheet waits for the user's answer.
         /// </summary>
-        public bool WaitingForUser => _alert != null || _sheet != null;
+        public bool WaitingForUser => _alert != null || _sheet != null || Picker.IsPicking;
+
+        static Plugin.Media.MediaImplementation Picker => (Plugin.Media.MediaImplementation)Plugin.Media.CrossMedia.Current;
 
         /// <summary>
         /// The pages shown, from the application's root to the top page, then the popups over them.
@@ -110,6 +112,11 @@ namespace Math.Host
                 sb.AppendLine("** " + _alert.Title + ": " + _alert.Message);
                 if (_alert.Accept != null) sb.AppendLine(Target(_alert.Accept, number) + _alert.Accept);
                 sb.AppendLine(Target(_alert.Cancel, number) + _alert.Cancel);
+                return sb.ToString();
+            }
+            if (Picker.IsPicking)
+            {
+                sb.AppendLine("** 选择图片: pick PATH");
                 return sb.ToString();
             }
             if (_sheet != null)
@@ -172,6 +179,9 @@ namespace Math.Host
                     var value = input is Entry entry && entry.IsPassword ? new string('*', input.Text?.Length ?? 0) : input.Text;
                     var placeholder = input is Entry e ? e.Placeholder : (input as Editor)?.Placeholder;
                     sb.AppendLine(indent + Target(input, number) + "<" + placeholder + "> " + value);
+                    return;
+                case ZXing.Net.Mobile.Forms.ZXingBarcodeImageView code:
+                    sb.AppendLine(indent + "(QR code: " + code.BarcodeValue + ")");
                     return;
                 case CircleBadge badge:
                     if (!insideTarget) sb.AppendLine(indent + "(badge " + badge.Number + ")");
@@ -246,6 +256,11 @@ namespace Math.Host
         }
 
         /// <summary>
+        /// The photo picker returns the picture at path.
+        /// </summary>
+        public string Pick(string path) => Picker.Picked(path) ? null : "(no photo picker is open)";
+
+        /// <summary>
         /// The camera reads text: the scanner that scans on the screen shown takes it.
         /// </summary>
         public string Scan(string text)
@@ -270,6 +285,7 @@ namespace Math.Host
         static IEnumerable<string> ImagesOf(Element element)
         {
             if (element is Image image && image.Source is FileImageSource file) yield return "(" + file.File + ")";
+            if (element is Image picture && picture.Source is UriImageSource uri) yield return "(" + uri.Uri + ")";
             foreach (var child in ((IElementController)element).LogicalChildren)
                 foreach (var name in ImagesOf(child))
                     yield return name;

@@ -27,6 +27,8 @@ namespace Rg.Plugins.Popup.Contracts
 
         Task PopAsync(bool animate = true);
 
+        Task PopAllAsync(bool animate = true);
+
         Task RemovePageAsync(PopupPage page, bool animate = true);
     }
 }
@@ -55,6 +57,12 @@ namespace Rg.Plugins.Popup.Services
             public Task PopAsync(bool animate = true)
             {
                 return _stack.Count == 0 ? Task.CompletedTask : RemovePageAsync(_stack[_stack.Count - 1], animate);
+            }
+
+            public async Task PopAllAsync(bool animate = true)
+            {
+                while (_stack.Count > 0)
+                    await PopAsync(animate);
             }
 
             public Task RemovePageAsync(PopupPage page, bool animate = true)

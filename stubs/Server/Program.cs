@@ -312,6 +312,65 @@ namespace Math.Server
                 return Ok();
             });
 
+            // The profile and the settings.
+            Post("/common/rules", call => Ok(call.Store.Rules));
+
+            Post("/common/feedback", call =>
+            {
+                if (string.IsNullOrWhiteSpace(call["content"])) return Fail(414, "请输入反馈意见");
+                var file = call.Form.Files.FirstOrDefault();
+                call.Store.Feedbacks.Add(new Feedback(call.User.Id, call["content"], call["phone"], file?.FileName, (int)(file?.Length ?? 0)));
+                Console.WriteLine($"Feedback from {call.User.Name} ({call["phone"]}): {call["content"]} {file?.FileName}");
+                return Ok();
+            });
+
+            Post("/account/head_image", call =>
+            {
+                var file = call.Form.Files.FirstOrDefault();
+                if (file == null) return Fail(414, "请选择图片");
+                var name = $"{call.User.Id}_{call.Store.HeadImages.Count + 1}{Path.GetExtension(file.FileName)}";
+                using (var data = new MemoryStream())
+                {
+                    file.CopyTo(data);
+                    call.Store.HeadImages[name] = data.ToArray();
+                }
+                call.User.HeadImage = Absolute(call, "/heads/" + name);
+                return Ok(call.User.HeadImage);
+            });
+
+            app.MapGet("/heads/{name}", (string name) => store.HeadImages.TryGetValue(name, out var data) ? Results.File(data, "image/png") : Results.NotFound());
+
+            Post("/account/medals", call => Ok(call.Store.Medals.Select(m => new { MedalImage = m.Image, IsGetted = call.User.Medals.Contains(m.Id) })));
+
+            Post("/account/rename", call =>
+            {
+                if (string.IsNullOrWhiteSpace(call["name"])) return Fail(414, "请输入昵称");
+                call.User.Name = call["name"].Trim();
+                return Ok();
+            });
+
+            Post("/account/change_password", call =>
+            {
+                if (call.User.Password != call["old_password"]) return Fail(414, "原密码错误");
+                if (string.IsNullOrEmpty(call["password"])) return Fail(414, "请输入新密码");
+                call.User.Password = call["password"];
+                return Ok();
+            });
+
+            Post("/account/delete", call =>
+            {
+                call.Store.Users.Remove(call.User);
+                foreach (var session in call.Store.Sessions.Where(x => x.Value == call.User.Id).ToList())
+                    call.Store.Sessions.Remove(session.Key);
+                return Ok();
+            });
+
+            Post("/account/logout", call =>
+            {
+                call.Store.Sessions.Remove(call.Context.Request.Cookies["session"]);
+                return Ok();
+            });
+
             Post("/message/login", call => Ok());
 
             Post("/message/poll", call =>

@@ -12,7 +12,20 @@ namespace Math.Server
         public int Role { get; set; }
         public string HeadImage { get; set; } = "default_avatar.png";
         public string TermDate { get; set; }
+        public List<int> Medals { get; set; } = new();
     }
+
+    public class Medal
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Image { get; set; }
+    }
+
+    /// <summary>
+    /// What a teacher sent through 联系我们.
+    /// </summary>
+    public record Feedback(string UserId, string Content, string Phone, string PictureName, int PictureSize);
 
     public class Student
     {
@@ -110,6 +123,14 @@ namespace Math.Server
         public List<Course> Courses { get; set; } = new();
         public List<SchoolClass> Classes { get; set; } = new();
         public List<ClassRequest> Requests { get; set; } = new();
+        public List<Medal> Medals { get; set; } = new();
+        public string Rules { get; set; }
+        public List<Feedback> Feedbacks { get; } = new();
+
+        /// <summary>
+        /// Uploaded head images by file name.
+        /// </summary>
+        public Dictionary<string, byte[]> HeadImages { get; } = new();
         public List<ScanCode> ScanCodes { get; set; } = new();
 
         /// <summary>

@@ -118,3 +118,18 @@ namespace ZXing.Net.Mobile.Forms
         }
     }
 }
+
+namespace ZXing.Net.Mobile.Forms
+{
+    /// <summary>
+    /// An image of a barcode: it keeps the value and the options that a renderer draws it with.
+    /// </summary>
+    public class ZXingBarcodeImageView : Image
+    {
+        public BarcodeFormat BarcodeFormat { get; set; } = BarcodeFormat.QR_CODE;
+
+        public string BarcodeValue { get; set; }
+
+        public ZXing.Common.EncodingOptions BarcodeOptions { get; set; } = new ZXing.Common.EncodingOptions();
+    }
+}

@@ -28,6 +28,7 @@ namespace Math.Teacher
         /// </summary>
         public static void ShowLogin()
         {
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
             DependencyService.Get<Math.Shared.Interface.IMessagingManager>().Logout();
             GlobalData.Current.MessageList.Clear();
             GlobalData.Current.NewMessageCount = 0;

@@ -75,4 +75,14 @@ namespace Math.Teacher
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
+
+    /// <summary>
+    /// Visible when the bound enum's number is the ConverterParameter: one frame of several.
+    /// </summary>
+    public class EnumVisibleConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value != null && System.Convert.ToInt32(value).ToString() == parameter?.ToString();
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    }
 }

@@ -1,10 +1,8 @@
 using FreshMvvm;
 using Math.Shared.Control;
 using Math.Shared.Effect;
-using Plugin.Connectivity;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
@@ -30,6 +28,7 @@ namespace Math.Teacher
         {
             base.OnBindingContextChanged();
             _vm = this.BindingContext as SettingPageViewModel;
+            _ruleLabel.SetBinding(Label.TextProperty, "RuleText");
         }
 
         private void MyEditor_Focused(object sender, FocusEventArgs e)

@@ -86,6 +86,18 @@ namespace Math.Teacher
                 LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
         }
 
+        public ICommand SettingCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await (CoreMethods as PopupablePageModelCoreMethods).PushPopupPageModel<SettingPageViewModel>();
+            tcs.SetResult(true);
+        });
+
+        public ICommand UserInfoCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await (CoreMethods as PopupablePageModelCoreMethods).PushPopupPageModel<UserInformationsPageViewModel>();
+            tcs.SetResult(true);
+        });
+
         public ICommand MessageCommand => new FreshAwaitCommand(async (obj, tcs) =>
         {
             await CoreMethods.PushPageModel<MessageListPageViewModel>();

@@ -3,7 +3,6 @@ using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Math.Shared.Control;
 using Math.Shared.Service;
-using Shared.Service;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -25,16 +24,6 @@ namespace Math.Teacher
         private CustomEntry _oldPassword;
         private CustomEntry _password;
         private CustomEntry _confirmPassword;
-
-        #region ContructorMethods
-        /// <summary>
-        /// 构造函数
-        /// </summary>
-        public UserInformationsPage()
-        {
-            InitializeComponent();
-        }
-        #endregion ConstructorMethods
 
         /// <summary>
         /// Font size that Xamarin.Forms would give a Label for this named size on the current

@@ -1,12 +1,10 @@
 using System;
 using Math.Shared;
-using StudentMedalDto.Entity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Math.Shared.Control;
 using System.Runtime.CompilerServices;
 using Xamarin.Essentials;
-using TordeZo.Services;
 using FFImageLoading.Forms;
 
 namespace Math.Teacher
@@ -14,9 +12,16 @@ namespace Math.Teacher
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserInformationsPage : CustomPopupPage
     {
-        private static DataTemplate CreateMedalTemplate()
+        /// <summary>
+        /// Builds one medal: its picture, faded until it is earned.
+        /// </summary>
+        private sealed class MedalTemplateLoader
         {
-            return new DataTemplate(() =>
+            internal object[] parentValues;
+
+            internal UserInformationsPage root;
+
+            internal object LoadDataTemplate()
             {
                 var medalImage = new CachedImage
                 {
@@ -36,7 +41,7 @@ namespace Math.Teacher
                 medalGrid.Children.Add(medalImage);
 
                 return medalGrid;
-            });
+            }
         }
     }
 }

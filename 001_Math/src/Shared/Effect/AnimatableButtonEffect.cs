@@ -7,7 +7,7 @@ namespace Math.Shared.Effect
     /// </summary>
     public class AnimatableButtonEffect : RoutingEffect
     {
-        public AnimatableButtonEffect() : base("Math.AnimatableButtonEffect")
+        public AnimatableButtonEffect() : base(EffectIds.AnimatableButtonEffect)
         {
         }
     }
