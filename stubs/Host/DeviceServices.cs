@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Math.Shared;
@@ -115,13 +116,24 @@ namespace Math.Host
     }
 
     /// <summary>
-    /// Billing: no payment is ever made here, so every payment answers unpaid.
+    /// Billing: no payment is ever made here, so every payment answers unpaid. Only a test may set
+    /// AnswerPaid; then the payment provider tells the server that the order (order_id in the
+    /// order's data) was paid, and the answer is paid.
     /// </summary>
-    class ZhiFuManager : IZhiFuManager
+    public class ZhiFuManager : IZhiFuManager
     {
-        public void OnPay(string data, ZhiFuPlatform platform, IZhifuCallback callback)
+        public bool AnswerPaid { get; set; }
+
+        public async void OnPay(string data, ZhiFuPlatform platform, IZhifuCallback callback)
         {
-            Device.BeginInvokeOnMainThread(() => callback.OnResult("unpaid", platform));
+            if (!AnswerPaid)
+            {
+                callback.OnResult("unpaid", platform);
+                return;
+            }
+            var order = data.Split('&').Select(x => x.Split('=')).First(x => x[0] == "order_id")[1];
+            await RestService.SendRequest(new Dictionary<string, string> { { "order_id", order } }, "pay", "notify", false, null, true);
+            callback.OnResult("paid", platform);
         }
     }
 

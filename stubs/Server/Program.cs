@@ -371,6 +371,65 @@ namespace Math.Server
                 return Ok();
             });
 
+            // Subscriptions: the goods that each student lacks, orders, and the provider's payment.
+            Post("/class/subscribe_items", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null) return Fail(404, "班级不存在");
+                return Ok(new Dictionary<string, object>
+                {
+                    ["goods"] = call.Store.Goods,
+                    ["students"] = found.Students.Select(x => new
+                    {
+                        StudentId = x.Id, x.HeadImage, x.Name, GoodsCount = call.Store.Goods.Count(g => !x.Goods.Contains(g.Id)),
+                        GoodsList = call.Store.Goods.Select(g => new { GoodsId = g.Id, GoodsCode = g.Code, GoodsName = g.Name, NoSubscribe = !x.Goods.Contains(g.Id) })
+                    })
+                });
+            });
+
+            Post("/order/create", call =>
+            {
+                var found = ClassOf(call);
+                if (found == null) return Fail(404, "班级不存在");
+                if (call["pay_type"] != "1" && call["pay_type"] != "2") return Fail(414, "请选择一种支付方式");
+                var items = new List<(Student, Goods)>();
+                foreach (var pair in call["items"].Split(';', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Split(':')))
+                {
+                    var student = found.Students.FirstOrDefault(x => x.Id == pair[0]);
+                    var goods = call.Store.Goods.FirstOrDefault(g => g.Id.ToString() == pair.ElementAtOrDefault(1));
+                    if (student == null || goods == null || student.Goods.Contains(goods.Id)) return Fail(414, "订单内容不正确");
+                    items.Add((student, goods));
+                }
+                if (items.Count == 0) return Fail(414, "订单内容不正确");
+                var order = new Order
+                {
+                    Id = call.Store.Orders.Count + 1, TeacherId = call.User.Id, PayType = int.Parse(call["pay_type"]), Items = items,
+                    Total = items.Sum(x => x.Item2.Price)
+                };
+                call.Store.Orders.Add(order);
+                return Ok(new Dictionary<string, object> { ["order_id"] = order.Id, ["total"] = order.Total, ["pay_data"] = $"order_id={order.Id}&total={order.Total:F2}" });
+            });
+
+            Order OrderOf(Call call) => call.Store.Orders.FirstOrDefault(o => o.Id.ToString() == call["order_id"]);
+
+            Post("/order/query", call => OrderOf(call) is Order order && order.TeacherId == call.User.Id
+                ? Ok(new Dictionary<string, object> { ["paid"] = order.Paid, ["total"] = order.Total }) : Fail(404, "订单不存在"));
+
+            // The payment provider tells that an order was paid: the students are subscribed.
+            Post("/pay/notify", call =>
+            {
+                var order = OrderOf(call);
+                if (order == null) return Fail(404, "订单不存在");
+                if (!order.Paid)
+                {
+                    order.Paid = true;
+                    foreach (var (student, goods) in order.Items)
+                        student.Goods.Add(goods.Id);
+                    call.Store.Notify(order.TeacherId, 109, order.Id.ToString(), "购买结果", $"订单{order.Id}已支付{order.Total:F2}元，学生已订阅");
+                }
+                return Ok();
+            }, needUser: false);
+
             Post("/message/login", call => Ok());
 
             Post("/message/poll", call =>

@@ -15,6 +15,28 @@ namespace Math.Server
         public List<int> Medals { get; set; } = new();
     }
 
+    public class Goods
+    {
+        public int Id { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public decimal Price { get; set; }
+    }
+
+    /// <summary>
+    /// A purchase: student and goods pairs, and the total the server computed; its payment never
+    /// completes unless the payment provider says so.
+    /// </summary>
+    public class Order
+    {
+        public int Id { get; set; }
+        public string TeacherId { get; set; }
+        public int PayType { get; set; }
+        public List<(Student Student, Goods Goods)> Items { get; set; }
+        public decimal Total { get; set; }
+        public bool Paid { get; set; }
+    }
+
     public class Medal
     {
         public int Id { get; set; }
@@ -35,6 +57,11 @@ namespace Math.Server
         public string Remark { get; set; }
         public string HeadImage { get; set; } = "grxx_tx.png";
         public int Points { get; set; }
+
+        /// <summary>
+        /// The goods that the student has subscribed.
+        /// </summary>
+        public List<int> Goods { get; set; } = new();
 
         /// <summary>
         /// The study figures of the student's card.
@@ -124,6 +151,8 @@ namespace Math.Server
         public List<SchoolClass> Classes { get; set; } = new();
         public List<ClassRequest> Requests { get; set; } = new();
         public List<Medal> Medals { get; set; } = new();
+        public List<Goods> Goods { get; set; } = new();
+        public List<Order> Orders { get; } = new();
         public string Rules { get; set; }
         public List<Feedback> Feedbacks { get; } = new();
 

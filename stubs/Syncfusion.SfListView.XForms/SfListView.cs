@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion's SfListView (not served here): a plain Forms view that builds a view per
-// item from its template, filters and groups them through its DataSource (a touch on a group's header
+// item from its template between the header and the footer, filters and groups them through its DataSource (a touch on a group's header
 // shows or hides its items), selects and raises ItemTapped when an item is touched, and, for the
 // swipe that a phone makes with a finger, shows a handle that opens the item's swipe view.
 using System;
@@ -88,6 +88,8 @@ namespace Syncfusion.ListView.XForms
         }
 
         public DataTemplate SelectedItemTemplate { get; set; }
+        public DataTemplate HeaderTemplate { get; set; }
+        public DataTemplate FooterTemplate { get; set; }
         public DataTemplate GroupHeaderTemplate { get; set; }
         public double GroupHeaderSize { get; set; }
         public bool AllowGroupExpandCollapse { get; set; }
@@ -120,6 +122,8 @@ namespace Syncfusion.ListView.XForms
         {
             _rows.Children.Clear();
             if (ItemsSource == null || ItemTemplate == null) return;
+            // The header and the footer take the list's binding context.
+            if (HeaderTemplate != null) _rows.Children.Add((View)HeaderTemplate.CreateContent());
             var all = ItemsSource.Cast<object>().ToList();
             foreach (var group in (DataSource ?? new DataSource.DataSource()).Apply(all))
             {
@@ -135,6 +139,7 @@ namespace Syncfusion.ListView.XForms
                     groupRows.Children.Add(CreateRow(item, all.IndexOf(item)));
                 _rows.Children.Add(groupRows);
             }
+            if (FooterTemplate != null) _rows.Children.Add((View)FooterTemplate.CreateContent());
         }
 
         View CreateRow(object item, int index)
@@ -174,7 +179,7 @@ namespace Syncfusion.ListView.XForms
         public void ResetSwipe(bool animate)
         {
             foreach (var group in _rows.Children.OfType<StackLayout>())
-                foreach (StackLayout row in group.Children)
+                foreach (var row in group.Children.OfType<StackLayout>())
                     if (row.Children.Count > 2)
                         row.Children.RemoveAt(2);
         }

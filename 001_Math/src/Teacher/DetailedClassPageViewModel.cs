@@ -128,7 +128,11 @@ namespace Math.Teacher
             tcs.SetResult(true);
         });
 
-        public ICommand BatchSubscribeCommand => null;
+        public ICommand BatchSubscribeCommand => new FreshAwaitCommand(async (obj, tcs) =>
+        {
+            await Popups.PushPopupPageModel<ZFPageViewModel>(ClassInfo);
+            tcs.SetResult(true);
+        });
 
         public ICommand StudentTransferCommand => new FreshAwaitCommand(async (obj, tcs) =>
         {
