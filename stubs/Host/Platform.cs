@@ -44,8 +44,8 @@ namespace Math.Host
             Directory.CreateDirectory(dataDir);
             DependencyService.RegisterSingleton<IFileHelper>(new FileHelper(dataDir));
             DependencyService.RegisterSingleton<INativeFunctions>(new NativeFunctions());
-            DependencyService.RegisterSingleton<IMessagingManager>(new MessagingManager());
-            DependencyService.RegisterSingleton<IZhiFuManager>(new ZhiFuManager());
+            DependencyService.RegisterSingleton<IMessagingManager>(new Math.Stubs.MessagingManager());
+            DependencyService.RegisterSingleton<IZhiFuManager>(new Math.Stubs.ZhiFuManager());
         }
 
         public bool IsInvokeRequired => !_ui.IsOnThread;

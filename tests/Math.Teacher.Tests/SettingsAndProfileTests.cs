@@ -39,7 +39,7 @@ namespace Math.Teacher.Tests
             _app.Tap("X");
             screen = _app.Tap("settingBtn.png");
             Assert.Matches(@"信息推送\s+\[\d+\] \(off\)", screen);
-            Assert.False(((Math.Host.MessagingManager)Xamarin.Forms.DependencyService.Get<Math.Shared.Interface.IMessagingManager>()).PushEnabled);
+            Assert.False(((Math.Stubs.MessagingManager)Xamarin.Forms.DependencyService.Get<Math.Shared.Interface.IMessagingManager>()).PushEnabled);
             _app.Do("tap " + _app.Find("(off)"));
             Assert.Contains("agreement.html", _app.Tap("用户协议和隐私政策"));
             _app.Tap("关闭");

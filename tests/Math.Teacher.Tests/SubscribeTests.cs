@@ -51,7 +51,7 @@ namespace Math.Teacher.Tests
         {
             OpenSubscriptions("13800000011", "五年级一班");
             _app.Tap("微信支付");
-            var billing = (ZhiFuManager)DependencyService.Get<IZhiFuManager>();
+            var billing = (Math.Stubs.ZhiFuManager)DependencyService.Get<IZhiFuManager>();
             billing.AnswerPaid = true;
             try
             {

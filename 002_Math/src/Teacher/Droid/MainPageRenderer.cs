@@ -9,6 +9,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Math.Teacher.MainTabbedPage), typeof(Math.Teacher.Droid.MainPageRenderer))]
+
 namespace Math.Teacher.Droid
 {
     partial class MainPageRenderer : VisualElementRenderer<MainTabbedPage>, IOnTabClickListener

@@ -8,6 +8,8 @@ using Math.Shared.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Math.Teacher.NoBorderEntry), typeof(Math.Teacher.Droid.NoBorderEntryRenderer))]
+
 namespace Math.Teacher.Droid
 {
     public class NoBorderEntryRenderer : EntryRenderer

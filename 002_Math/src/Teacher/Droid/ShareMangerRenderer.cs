@@ -4,6 +4,8 @@ using Android.Provider;
 using Android.Views;
 using System.IO;
 using Xamarin.Essentials;
+[assembly: Xamarin.Forms.Dependency(typeof(Math.Teacher.Droid.ShareMangerRenderer))]
+
 namespace Math.Teacher.Droid
 {
     public class ShareMangerRenderer : Math.Shared.Interface.IShareManager

@@ -12,6 +12,8 @@ using Math.Teacher.Droid;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
+[assembly: ExportRenderer(typeof(Math.Teacher.Control.WheelView), typeof(Math.Teacher.Droid.WheelViewRender))]
+
 namespace Math.Teacher.Droid
 {
     /// <summary>

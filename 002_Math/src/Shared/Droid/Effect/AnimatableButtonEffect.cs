@@ -6,6 +6,10 @@ using Math.Shared.Interface;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+// The effects of Math.Shared.Effect resolve as "Math.<name>" (EffectIds).
+[assembly: ResolutionGroupName("Math")]
+[assembly: ExportEffect(typeof(Math.Shared.Droid.Effect.AnimatableButtonEffect), "AnimatableButtonEffect")]
+
 namespace Math.Shared.Droid.Effect
 {
     public class AnimatableButtonEffect : PlatformEffect

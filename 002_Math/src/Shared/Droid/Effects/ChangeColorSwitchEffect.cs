@@ -8,6 +8,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ColorExtensions = Xamarin.Forms.Platform.Android.ColorExtensions;
 
+[assembly: ExportEffect(typeof(Math.Shared.Droid.Effects.ChangeColorSwitchEffect), "ChangeColorSwitchEffect")]
+
 namespace Math.Shared.Droid.Effects
 {
     /// <summary>

@@ -4,6 +4,8 @@ using Math.Shared.Control;
 using Xamarin.Forms.Platform.Android;
 
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Math.Shared.Control.CustomEntry), typeof(Math.Shared.Droid.Renderers.CustomEntryRenderer))]
+
 namespace Math.Shared.Droid.Renderers
 {
     public class CustomEntryRenderer : EntryRenderer

@@ -8,6 +8,8 @@ using Math.Shared.Droid.Effect;
 using Xamarin.Forms.Platform.Android;
 using CookieManager = Android.Webkit.CookieManager;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Math.Shared.Control.CustomWebView), typeof(Math.Shared.Droid.Renderers.CustomWebViewRenderer))]
+
 namespace Math.Shared.Droid.Renderers
 {
     /// <summary>
