@@ -430,6 +430,13 @@ namespace Math.Server
                 return Ok();
             }, needUser: false);
 
+            // The Android head's crash reports (MainApplication): printed on the console.
+            Post("/account/exception", call =>
+            {
+                Console.WriteLine($"Exception from user {call["user_id"]} ({call["device_brand"]} {call["device_model"]}): {call["data"]}");
+                return Ok();
+            }, needUser: false);
+
             Post("/message/login", call => Ok());
 
             Post("/message/poll", call =>
