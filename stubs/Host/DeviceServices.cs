@@ -1,18 +1,12 @@
 // Part of the stand-in for the Android host: the device services that the Android head registers,
-// done on this machine (files in a data folder, permissions granted, messaging through the server
-// stand-in, billing that never completes a payment).
+// done on this machine (files in a data folder, permissions granted unless refused, sharing to a
+// file); messaging and billing are the shared stand-ins of stubs/Messaging.
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
-using Math.Shared;
 using Math.Shared.Interface;
 using Math.Shared.Interfaces;
-using Math.Shared.Model;
 using Math.Shared.Service;
-using Xamarin.Forms;
 
 namespace Math.Host
 {
