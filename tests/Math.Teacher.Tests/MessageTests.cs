@@ -36,17 +36,19 @@ namespace Math.Teacher.Tests
         [Fact]
         public void ARequestReachesTheDeansListBadgeAndRequestsPage()
         {
+            // Other tests' requests may have reached the dean already: this one is counted on top.
             _app.SignIn("13800000001");
-            Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "77", "班级管理审批", "褚老师提交了班级的申请");
-            var screen = WaitFor(() => GlobalData.Current.NewMessageCount == 1 && GlobalData.Current.CommonMessageBadge == 1);
-            Assert.Contains("(xinxi.png) (badge 1)", screen);
-            Assert.Matches(@"教务管理\s+\(badge 1\)", screen);
+            System.Threading.Thread.Sleep(1500);
+            var (unread, badge) = _app.OnUi(() => (GlobalData.Current.NewMessageCount, GlobalData.Current.CommonMessageBadge));
+            Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "77", "班级管理审批", "褚老师提交了班级“三年级九班”的申请");
+            var screen = WaitFor(() => GlobalData.Current.NewMessageCount == unread + 1 && GlobalData.Current.CommonMessageBadge == badge + 1);
+            Assert.Contains("(xinxi.png) (badge " + (unread + 1) + ")", screen);
+            Assert.Matches(@"教务管理\s+\(badge " + (badge + 1) + @"\)", screen);
             screen = _app.Tap("xinxi.png");
-            Assert.Contains("班级管理审批", screen);
-            Assert.Contains("褚老师提交了班级的申请", screen);
-            screen = _app.Tap("班级管理审批");
+            Assert.Contains("班级管理审批 褚老师提交了班级“三年级九班”的申请", screen);
+            screen = _app.Tap("三年级九班");
             Assert.Contains("去看看", screen);
-            Assert.Equal(0, GlobalData.Current.NewMessageCount);
+            Assert.Equal(unread, GlobalData.Current.NewMessageCount);
             Assert.Contains("教务信息", _app.Tap("去看看"));
         }
 
