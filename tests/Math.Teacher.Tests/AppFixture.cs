@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Math.Host;
 using Math.Server;
 using Microsoft.AspNetCore.Builder;
-using Rg.Plugins.Popup.Services;
 using Xunit;
 
 namespace Math.Teacher.Tests
@@ -57,18 +56,13 @@ namespace Math.Teacher.Tests
         public string Type(string placeholder, string text) => Do("type " + Find("<" + placeholder + ">") + " " + text);
 
         /// <summary>
-        /// Back to the sign-in page, as log-off does, then signs in; what an earlier test left open
-        /// is closed first.
+        /// Back to the sign-in page, as log-off does (it closes the popups an earlier test left open),
+        /// then signs in.
         /// </summary>
         public string SignIn(string phone, string password = "123456")
         {
             if (Phone.Screen.WaitingForUser) Do("tap 1");
-            Phone.Ui.Invoke(() =>
-            {
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync();
-                App.ShowLogin();
-            });
+            Phone.Ui.Invoke(App.ShowLogin);
             Type("登录用的手机号", phone);
             Type("输入您的密码", password);
             return Tap("] 登录");

@@ -68,8 +68,13 @@ namespace Math.Teacher
         {
             base.ViewIsAppearing(sender, e);
             GlobalData.Current.NotifyMessageComming += OnMessageComming;
-            LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
+            ReloadClassList();
         }
+
+        /// <summary>
+        /// Loads the list again, keeping the class shown.
+        /// </summary>
+        void ReloadClassList() => LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
 
         protected override void ViewIsDisappearing(object sender, System.EventArgs e)
         {
@@ -83,7 +88,7 @@ namespace Math.Teacher
         void OnMessageComming(MessageAttach msg)
         {
             if (msg.SubType == ImMessageSubType.ClassStudentUpdate || msg.SubType == ImMessageSubType.ClassAdminResult)
-                LoadClassList(ClassList.ElementAtOrDefault(Pos)?.Id ?? 0);
+                ReloadClassList();
         }
 
         public ICommand SettingCommand => new FreshAwaitCommand(async (obj, tcs) =>

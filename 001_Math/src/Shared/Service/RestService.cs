@@ -53,11 +53,16 @@ namespace Math.Shared.Service
             {
                 try
                 {
-                    HttpContent content = new FormUrlEncodedContent(para ?? new Dictionary<string, string>());
-                    if (filePath != null)
+                    para = para ?? new Dictionary<string, string>();
+                    HttpContent content;
+                    if (filePath == null)
+                    {
+                        content = new FormUrlEncodedContent(para);
+                    }
+                    else
                     {
                         var form = new MultipartFormDataContent();
-                        foreach (var item in para ?? new Dictionary<string, string>())
+                        foreach (var item in para)
                             form.Add(new StringContent(item.Value ?? string.Empty), item.Key);
                         form.Add(new ByteArrayContent(File.ReadAllBytes(filePath)), "file", Path.GetFileName(filePath));
                         content = form;
