@@ -14,6 +14,14 @@ namespace Rg.Plugins.Popup.Pages
         /// Whether a touch outside the content closes the popup; the host has no such touch.
         /// </summary>
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
+
+        /// <summary>
+        /// A popup leaves the back key unhandled unless it overrides this, so the key closes it.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            return false;
+        }
     }
 }
 
