@@ -1,9 +1,11 @@
 // Part of the stand-in for the Android host: the platform services that Xamarin.Forms needs,
 // answered for a phone screen of ScreenWidth x ScreenHeight, reporting Android.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -41,6 +43,7 @@ namespace Math.Host
             Device.Info = new HostDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            DependencyService.RegisterSingleton<IDeserializer>(new PropertyStore(Path.Combine(dataDir, "PropertyStore.forms")));
             Directory.CreateDirectory(dataDir);
             DependencyService.RegisterSingleton<IFileHelper>(new FileHelper(dataDir));
             DependencyService.RegisterSingleton<INativeFunctions>(new NativeFunctions());
@@ -187,6 +190,34 @@ namespace Math.Host
         class SystemResources : ISystemResourcesProvider
         {
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+
+        /// <summary>
+        /// Application.Properties, kept in a file of the data folder as the platform keeps them.
+        /// </summary>
+        class PropertyStore : IDeserializer
+        {
+            readonly string _path;
+            readonly DataContractSerializer _serializer = new DataContractSerializer(typeof(Dictionary<string, object>));
+
+            public PropertyStore(string path)
+            {
+                _path = path;
+            }
+
+            public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+            {
+                if (!File.Exists(_path)) return Task.FromResult<IDictionary<string, object>>(new Dictionary<string, object>());
+                using (var stream = File.OpenRead(_path))
+                    return Task.FromResult((IDictionary<string, object>)_serializer.ReadObject(stream));
+            }
+
+            public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+            {
+                using (var stream = File.Create(_path))
+                    _serializer.WriteObject(stream, new Dictionary<string, object>(properties));
+                return Task.CompletedTask;
+            }
         }
     }
 }

@@ -46,6 +46,14 @@ namespace Math.Host
         }
 
         /// <summary>
+        /// The app leaves the screen: Forms' Sleep, which saves the app's properties.
+        /// </summary>
+        public void Stop()
+        {
+            Ui.Invoke(() => Application.Current.SendSleepAsync()).Wait();
+        }
+
+        /// <summary>
         /// Carries out one command; the answer is a message, or null when it was done.
         /// </summary>
         public string Do(string line)
@@ -85,6 +93,7 @@ namespace Math.Host
                 if (message != null) Console.WriteLine(message);
                 if (message == "(the app closes)") break;
             }
+            phone.Stop();
             DependencyService.Get<IMessagingManager>().Release();
         }
     }
