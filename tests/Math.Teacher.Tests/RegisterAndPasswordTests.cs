@@ -59,11 +59,13 @@ namespace Math.Teacher.Tests
 
             _app.Type("输入验证码", code == "999999" ? "999998" : "999999");
             Assert.Contains("确认 (disabled)", _app.Phone.Show());
+            _app.Tap("☐");
             _app.Tap("《用户服务协议》");
             _app.Tap("关闭");
             Assert.Contains("不同意用户协议内容将无法正常使用本应用", _app.Phone.Show());
             _app.Tap("退出");
             Assert.Contains("☐", _app.Phone.Show());
+            Assert.Contains("确认 (disabled)", _app.Phone.Show());
             _app.Tap("☐");
             Assert.Contains("验证码错误", _app.Tap("确认"));
             _app.Do("tap 1");

@@ -62,8 +62,8 @@ namespace Math.Teacher
         public override void ReverseInit(object returnedData)
         {
             base.ReverseInit(returnedData);
-            if (returnedData is PopupWebPageData data && data.Result)
-                AcceptSwitch = true;
+            if (returnedData is PopupWebPageData data)
+                AcceptSwitch = data.Result;
         }
 
         public ICommand VerifyCodeCommand => new FreshAwaitCommand(async (obj, tcs) =>
