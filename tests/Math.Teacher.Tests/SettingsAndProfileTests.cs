@@ -42,6 +42,7 @@ namespace Math.Teacher.Tests
             Assert.False(((Math.Stubs.MessagingManager)Xamarin.Forms.DependencyService.Get<Math.Shared.Interface.IMessagingManager>()).PushEnabled);
             _app.Do("tap " + _app.Find("(off)"));
             Assert.Contains("agreement.html", _app.Tap("用户协议和隐私政策"));
+            Assert.Contains("privacy.html", _app.Tap("第2页"));
             _app.Tap("关闭");
             Assert.Contains("在线作业全对得20分", _app.Tap("积分规则"));
         }

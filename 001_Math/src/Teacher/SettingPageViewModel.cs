@@ -191,10 +191,11 @@ namespace Math.Teacher
         public ICommand AgreementCommand => new FreshAwaitCommand(async (obj, tcs) =>
         {
             var result = await RestService.SendRequest(null, "common", "agreement_url", false);
-            if (result.Code == RequestResultCode.Success)
+            var privacy = await RestService.SendRequest(null, "common", "privacy_url", false);
+            if (result.Code == RequestResultCode.Success && privacy.Code == RequestResultCode.Success)
             {
                 await (CoreMethods as PopupablePageModelCoreMethods).PushPopupPageModel<PopupWebPageViewModel>(
-                    new PopupWebPageData(PopupWebPageType.Agreement, false, new[] { result.Data.ToString() }));
+                    new PopupWebPageData(PopupWebPageType.Agreement, false, new[] { result.Data.ToString(), privacy.Data.ToString() }));
             }
             tcs.SetResult(true);
         });
