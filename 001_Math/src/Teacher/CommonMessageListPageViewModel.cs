@@ -75,6 +75,12 @@ namespace Math.Teacher
                 News = new ObservableCollection<EducationalNews>(result.Data.ToObject<List<EducationalNews>>());
         }
 
+        /// <summary>
+        /// The request's entry in the message list, which the notification named by the request's
+        /// id; a decided request comes with its id negated.
+        /// </summary>
+        static string SessionIdOf(EducationalNews news) => news.MessageId.Replace("-", string.Empty);
+
         Dictionary<string, string> NewsFields() => new Dictionary<string, string> { { "id", LastTappedNews.Id.ToString() } };
 
         /// <summary>
@@ -88,7 +94,7 @@ namespace Math.Teacher
                 if (!LastTappedNews.IsRead)
                 {
                     LastTappedNews.IsRead = true;
-                    GlobalData.Current.RaiseReadMessage(LastTappedNews.MessageId);
+                    GlobalData.Current.RaiseReadMessage(SessionIdOf(LastTappedNews));
                     await RestService.SendRequest(NewsFields(), "news", "read");
                 }
             }
@@ -136,7 +142,7 @@ namespace Math.Teacher
             if (result.Code == RequestResultCode.Success)
             {
                 News.Remove(news);
-                GlobalData.Current.RaiseSessionRemoved(news.MessageId);
+                GlobalData.Current.RaiseSessionRemoved(SessionIdOf(news));
                 IsDetail = false;
             }
             tcs.SetResult(true);
