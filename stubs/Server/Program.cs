@@ -241,7 +241,7 @@ namespace Math.Server
                 {
                     // A request that waits for the decision has its id, a decided one the id negated.
                     ["id"] = r.State == 0 ? r.Id : -r.Id, ["op_code"] = r.OpCode, ["teacher_name"] = call.Store.UserOf(r.TeacherId)?.Name,
-                    ["class_name"] = found?.ClassName ?? "", ["to_name"] = call.Store.UserOf(r.ToTeacherId)?.Name ?? "",
+                    ["class_name"] = found?.ClassName ?? r.ClassName ?? "", ["to_name"] = call.Store.UserOf(r.ToTeacherId)?.Name ?? "",
                     ["atta_data"] = r.AttaData, ["send_time"] = r.SendTime, ["is_read"] = r.IsRead
                 };
             })));
@@ -272,6 +272,7 @@ namespace Math.Server
                 var found = call.Store.Classes.First(c => c.Id == request.ClassId);
                 var approve = call["approve"] == "1";
                 request.State = approve ? 1 : 2;
+                request.ClassName = found.ClassName;
                 if (approve && request.OpCode == 3) call.Store.Classes.Remove(found);
                 if (approve && request.OpCode == 1) found.CourseId = int.Parse(request.AttaData.Split(',')[1]);
                 if (approve && request.OpCode == 2) found.TeacherId = request.ToTeacherId;

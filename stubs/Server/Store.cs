@@ -116,6 +116,11 @@ namespace Math.Server
         /// Deleted from the dean's messages.
         /// </summary>
         public bool Deleted { get; set; }
+
+        /// <summary>
+        /// The class's name when the request was decided, kept for a class that is gone.
+        /// </summary>
+        public string ClassName { get; set; }
     }
 
     /// <summary>
