@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -69,6 +70,18 @@ namespace Math.Teacher.Tests
         }
 
         public T OnUi<T>(Func<T> func) => Phone.Ui.Invoke(func);
+
+        /// <summary>
+        /// The messaging service polls the server each second.
+        /// </summary>
+        public string WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!OnUi(condition) && watch.ElapsedMilliseconds < 10000)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(OnUi(condition));
+            return Phone.Show();
+        }
 
         public void Dispose()
         {

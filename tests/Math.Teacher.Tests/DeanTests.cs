@@ -1,5 +1,6 @@
 using System.Linq;
 using Math.Server;
+using Math.Shared.Model;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -49,6 +50,8 @@ namespace Math.Teacher.Tests
 
             Assert.Contains("已同意该申请", Decide(1765670400, "褚老师请求将班级“三年级三班”删除", "yes.png"));
             Assert.DoesNotContain(Store.Classes, c => c.Id == 10);
+            OpenDeanPage("教务信息");
+            Assert.Contains("褚老师请求将班级“三年级三班”删除", _app.Tap(TimeOf(1765670400)));
             Decide(1765674000, "褚老师请求将班级“三年级四班”的所学课程由“人教版 三年级上册”升级为“北师大版 三年级上册”", "yes.png");
             Assert.Equal(4, Store.Classes.Single(c => c.Id == 11).CourseId);
             Decide(1765677600, "褚老师请求将班级“三年级五班”转让给赵老师", "yes.png");
@@ -67,6 +70,8 @@ namespace Math.Teacher.Tests
             OpenDeanPage("教务信息");
             Assert.Contains("yes.png", _app.Tap(TimeOf(1765584000)));
             Assert.DoesNotContain("删除消息", _app.Phone.Show());
+            Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "9", "班级管理审批", "褚老师提交了班级“三年级七班”的申请");
+            _app.WaitFor(() => GlobalData.Current.MessageList.Any(m => m.SessionId == "ClassAdmin9"));
             Decide(1765688400, "褚老师请求将班级“三年级七班”删除", "no.png");
             OpenDeanPage("教务信息");
             var screen = _app.Tap(TimeOf(1765688400));
@@ -74,6 +79,7 @@ namespace Math.Teacher.Tests
             screen = _app.Tap("删除消息");
             Assert.DoesNotContain(TimeOf(1765688400), screen);
             Assert.True(Store.Requests.Single(r => r.Id == 9).Deleted);
+            Assert.False(_app.OnUi(() => GlobalData.Current.MessageList.Any(m => m.SessionId == "ClassAdmin9")));
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using Math.Server;
 using Math.Shared.Model;
@@ -21,18 +20,6 @@ namespace Math.Teacher.Tests
 
         Store Store => _app.Server.Services.GetRequiredService<Store>();
 
-        /// <summary>
-        /// The messaging service polls the server each second.
-        /// </summary>
-        string WaitFor(Func<bool> condition)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!_app.OnUi(condition) && watch.ElapsedMilliseconds < 10000)
-                System.Threading.Thread.Sleep(100);
-            Assert.True(_app.OnUi(condition));
-            return _app.Phone.Show();
-        }
-
         [Fact]
         public void ARequestReachesTheDeansListBadgeAndRequestsPage()
         {
@@ -41,7 +28,7 @@ namespace Math.Teacher.Tests
             System.Threading.Thread.Sleep(1500);
             var (unread, badge) = _app.OnUi(() => (GlobalData.Current.NewMessageCount, GlobalData.Current.CommonMessageBadge));
             Store.Notify("1", (int)ImMessageSubType.ClassAdmin, "77", "班级管理审批", "褚老师提交了班级“三年级九班”的申请");
-            var screen = WaitFor(() => GlobalData.Current.NewMessageCount == unread + 1 && GlobalData.Current.CommonMessageBadge == badge + 1);
+            var screen = _app.WaitFor(() => GlobalData.Current.NewMessageCount == unread + 1 && GlobalData.Current.CommonMessageBadge == badge + 1);
             Assert.Contains("(xinxi.png) (badge " + (unread + 1) + ")", screen);
             Assert.Matches(@"教务管理\s+\(badge " + (badge + 1) + @"\)", screen);
             screen = _app.Tap("xinxi.png");
@@ -59,7 +46,7 @@ namespace Math.Teacher.Tests
             Store.Notify("5", (int)ImMessageSubType.ClassStudentUpdate, "4", "班级学生变动", "第一条");
             Store.Notify("5", (int)ImMessageSubType.ClassStudentUpdate, "4", "班级学生变动", "第二条");
             Store.Notify("5", (int)ImMessageSubType.ClassAdminResult, "9", "班级管理审批结果", "您的申请已通过");
-            WaitFor(() => GlobalData.Current.MessageList.Count == 2);
+            _app.WaitFor(() => GlobalData.Current.MessageList.Count == 2);
             Assert.Equal(2, GlobalData.Current.NewMessageCount);
             Assert.Equal("第二条", GlobalData.Current.MessageList.Single(x => x.SessionId == "ClassStudentUpdate4").Outline);
 
@@ -74,7 +61,7 @@ namespace Math.Teacher.Tests
             _app.SignIn("13800000002");
             Assert.Empty(GlobalData.Current.MessageList);
             _app.SignIn("13800000005");
-            WaitFor(() => GlobalData.Current.MessageList.Count == 1);
+            _app.WaitFor(() => GlobalData.Current.MessageList.Count == 1);
             var session = GlobalData.Current.MessageList.Single();
             Assert.Equal("ClassAdminResult9", session.SessionId);
             Assert.False(session.IsUnread);
@@ -85,7 +72,7 @@ namespace Math.Teacher.Tests
         {
             _app.SignIn("13800000003");
             Store.Notify("3", (int)ImMessageSubType.AccountStop, "3", "账户冻结", "您的账号已被冻结");
-            var screen = WaitFor(() => MathApp.LoginInfo == null);
+            var screen = _app.WaitFor(() => MathApp.LoginInfo == null);
             Assert.Contains("您的账号已被冻结", screen);
             Assert.Contains("<登录用的手机号>", _app.Do("tap 1"));
         }
