@@ -6,9 +6,10 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Math.Shared.Service;
 using Xamarin.Forms;
 
-namespace Math.Shared.Service
+namespace Math.Shared
 {
     /// <summary>
     /// What the server answers to every request: a RequestResultCode, a message and the data.
