@@ -28,7 +28,7 @@ namespace Math.Shared.Droid
             return await Permissions.RequestAsync<Permissions.StorageWrite>() == PermissionStatus.Granted;
         }
 
-        public string GetDbFilePath(string filename) => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), filename);
+        public string GetDbFilePath(string filename) => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
     }
 
     /// <summary>
