@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
+using Android.OS;
 using Android.Widget;
 
 namespace Com.Reot.Control.Wheelview
@@ -36,7 +37,13 @@ namespace Com.Reot.Control.Wheelview
 
         public void SetCurrentPosition(int position) => Value = System.Math.Max(MinValue, System.Math.Min(MaxValue, position));
 
-        public void SetCenterTextColor(int color) => TextColor = new Color(color);
+        /// <summary>
+        /// NumberPicker takes a text colour and size from Android 10 (API 29); below, it keeps its own.
+        /// </summary>
+        public void SetCenterTextColor(int color)
+        {
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q) TextColor = new Color(color);
+        }
 
         /// <summary>
         /// NumberPicker draws every item in one colour, the centre one's.
@@ -45,6 +52,9 @@ namespace Com.Reot.Control.Wheelview
         {
         }
 
-        public void SetTextSize(float size) => TextSize = size * Resources.DisplayMetrics.ScaledDensity;
+        public void SetTextSize(float size)
+        {
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q) TextSize = size * Resources.DisplayMetrics.ScaledDensity;
+        }
     }
 }
