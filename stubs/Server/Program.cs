@@ -88,12 +88,12 @@ namespace Math.Server
                 return Ok();
             }, needUser: false);
 
-            Post("/common/agreement_url", call => Ok($"{call.Context.Request.Scheme}://{call.Context.Request.Host}/agreement.html"), needUser: false);
+            Post("/common/agreement_url", call => Ok(Absolute(call, "/agreement.html")), needUser: false);
 
             app.MapGet("/agreement.html", () => Results.Content(
                 "<html><body><h1>用户服务协议</h1><p>本应用为教师管理数学班级提供服务。使用前请阅读并同意本协议。</p></body></html>", "text/html; charset=utf-8"));
 
-            Post("/common/privacy_url", call => Ok($"{call.Context.Request.Scheme}://{call.Context.Request.Host}/privacy.html"), needUser: false);
+            Post("/common/privacy_url", call => Ok(Absolute(call, "/privacy.html")), needUser: false);
 
             app.MapGet("/privacy.html", () => Results.Content(
                 "<html><body><h1>隐私政策</h1><p>本应用只为提供服务收集您的手机号、姓名和班级信息，不向第三方提供。</p></body></html>", "text/html; charset=utf-8"));
