@@ -42,7 +42,7 @@ namespace Com.Reot.Control.Wheelview
         /// </summary>
         public void SetCenterTextColor(int color)
         {
-            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q) TextColor = new Color(color);
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q) SetTextColor(new Color(color));
         }
 
         /// <summary>
