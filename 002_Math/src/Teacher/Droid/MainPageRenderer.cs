@@ -226,8 +226,8 @@ namespace Math.Teacher.Droid
             var barItems = new System.Collections.Generic.List<BottomBarTab>();
             // Only the first two children become tabs; a page with fewer than two children throws
             // here.
-            barItems.Add(new BottomBarTab(2131231365, pages.ElementAt(0).Title));
-            barItems.Add(new BottomBarTab(2131231364, pages.ElementAt(1).Title));
+            barItems.Add(new BottomBarTab(Resource.Drawable.tab_scan, pages.ElementAt(0).Title));
+            barItems.Add(new BottomBarTab(Resource.Drawable.tab_class, pages.ElementAt(1).Title));
             bar.SetItems(barItems.ToArray());
         }
 

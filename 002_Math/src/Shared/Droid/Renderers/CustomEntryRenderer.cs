@@ -27,7 +27,7 @@ namespace Math.Shared.Droid.Renderers
                 if (Element is CustomEntry)
                 {
                     var border = 0;
-                    border = 2131231358;
+                    border = Math.Teacher.Droid.Resource.Drawable.entry_border;
 
                     Control.Background = Resources.GetDrawable(border);
 
