@@ -194,6 +194,7 @@ namespace Math.Teacher.Droid
             {
                 element.CurrentChnangingRequested -= MainTab_CurrentChnangingRequested;
             }
+            _lastSelectedTabIndex = -1;
         }
 
         /// <summary>
