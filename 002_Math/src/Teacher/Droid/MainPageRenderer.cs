@@ -123,8 +123,8 @@ namespace Math.Teacher.Droid
             _bottomBar.Measure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly),
                 MeasureSpec.MakeMeasureSpec(_bottomBar.ItemContainer.MeasuredHeight, MeasureSpecMode.Exactly));
             int tabbarHeights = _bottomBar.ItemContainer.MeasuredHeight;
-            // The bar is pinned to the bottom edge of the full width.
-            _bottomBar.Layout(0, b - tabbarHeights, width, b);
+            // The bar is pinned to the bottom edge of the full width, in this view's own coordinates.
+            _bottomBar.Layout(0, height - tabbarHeights, width, height);
 
             // The page gets the space above the bar in Forms units. For example, 1080×1920 px at
             // density 3 with a 168 px bar gives a 360×584 page.
