@@ -33,7 +33,7 @@ namespace Math.Teacher.Droid
                 gd.SetStroke(0, Android.Graphics.Color.Transparent);
                 Control.SetBackgroundDrawable(gd); // Transparent background without border
                 // Keeps the keyboard from going to full-screen input in landscape.
-                Control.ImeOptions = Android.Views.InputMethods.ImeAction.ImeFlagNoExtractUi;
+                Control.ImeOptions |= Android.Views.InputMethods.ImeAction.ImeFlagNoExtractUi;
             }
         }
     }

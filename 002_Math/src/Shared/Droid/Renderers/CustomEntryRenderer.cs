@@ -36,7 +36,7 @@ namespace Math.Shared.Droid.Renderers
 
                 // Keeps the keyboard from opening the full-screen extract editor in landscape, so
                 // the field stays visible in place.
-                Control.ImeOptions = Android.Views.InputMethods.ImeAction.ImeFlagNoExtractUi;
+                Control.ImeOptions |= Android.Views.InputMethods.ImeAction.ImeFlagNoExtractUi;
             }
         }
     }
