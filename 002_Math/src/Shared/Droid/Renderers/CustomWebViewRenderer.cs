@@ -72,11 +72,10 @@ namespace Math.Shared.Droid.Renderers
             for (int i = 0; i < cookies.Count; i++)
             {
                 var value = cookies[i].Value;
-                var path = cookies[i].Domain;
                 var name = cookies[i].Name;
-                // The cookie's Domain is passed where CookieManager expects a URL, and only
-                // name=value is copied; path, expiry and flags are dropped.
-                cookieManager.SetCookie(path, name + "=" + value);
+                // The cookie is set for the server's URL, and only name=value is copied; path,
+                // expiry and flags are dropped.
+                cookieManager.SetCookie(CommonConstant.URL_SERVER_DOMAIN, name + "=" + value);
             }
         }
 
