@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using Math.Server;
+using Math.Shared.Interface;
 using Microsoft.Extensions.DependencyInjection;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Math.Teacher.Tests
@@ -65,6 +67,19 @@ namespace Math.Teacher.Tests
             Assert.Contains("李小红", shared);
             Assert.DoesNotContain("分享", shared);
             Assert.Contains("分享", _app.Phone.Show());
+
+            var share = DependencyService.Get<IShareManager>();
+            DependencyService.RegisterSingleton<IShareManager>(new CancelledShare());
+            try
+            {
+                screen = _app.Tap("分享");
+                Assert.Contains("] 分享", screen);
+                Assert.Contains("(winClose.png)", screen);
+            }
+            finally
+            {
+                DependencyService.RegisterSingleton(share);
+            }
         }
 
         [Fact]
@@ -101,6 +116,16 @@ namespace Math.Teacher.Tests
             Assert.Contains("一年级火箭班", screen);
             Assert.Contains("== DetailedClassPage ==", screen);
             Assert.Contains("一年级火箭班 阳光实验小学", _app.Tap("yellowLeft.png"));
+        }
+
+        /// <summary>
+        /// A share that fails or that the user cancels.
+        /// </summary>
+        class CancelledShare : IShareManager
+        {
+            public IShareManager ShareManager { get; set; }
+
+            public bool ShareMessage(string PicUrl) => false;
         }
     }
 }

@@ -40,11 +40,11 @@ namespace Math.Teacher
 
 	    void TapGestureRecognizer_Tapped(object sender, EventArgs e)
 		{
-			// Hides the controls so the shared snapshot leaves them out. They reappear only when
-			// ShareMessage returns true.
+			// Hides the controls so the shared snapshot leaves them out. They reappear whether the
+			// share succeeds, fails or is cancelled.
 			_getPicButton.IsVisible = _closeImage.IsVisible = false;
-			var result = DependencyService.Get<IShareManager>().ShareMessage("Share.png");//截屏
-			_getPicButton.IsVisible = _closeImage.IsVisible = result;
+			DependencyService.Get<IShareManager>().ShareMessage("Share.png");//截屏
+			_getPicButton.IsVisible = _closeImage.IsVisible = true;
 		}
 	}
 }
