@@ -2,6 +2,8 @@ using System.Linq;
 using Math.Server;
 using Math.Shared.Model;
 using Microsoft.Extensions.DependencyInjection;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Math.Teacher.Tests
@@ -95,6 +97,10 @@ namespace Math.Teacher.Tests
             _app.Type("新老师手机号", "13999999999");
             Assert.Contains("未找到该手机号的老师", _app.Tap("search.png"));
             _app.Do("tap 1");
+            _app.Tap("扫一扫");
+            var popup = _app.OnUi(() => PopupNavigation.Instance.PopupStack.Last());
+            _app.Tap("close_circle.png");
+            Assert.False(_app.OnUi(() => popup.FindByName<VisualElement>("_scanLine").AnimationIsRunning("scanLineMoving")));
             _app.Tap("扫一扫");
             screen = _app.Do("scan 1:13800000009");
             Assert.Contains("姓名：蒋老师", screen);

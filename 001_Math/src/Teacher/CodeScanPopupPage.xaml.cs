@@ -28,8 +28,8 @@ namespace Math.Teacher
             _hitPoint.Fill = new SolidColorBrush(Color.FromRgb(27, 116, 206));
             // A size of -1 lets the button size itself. It sits below the safe top margin.
             AbsoluteLayout.SetLayoutBounds(_closeBtn, new Rectangle(10, MathApp.SafeTopMargin + 10, -1, -1));
-            // The repeat callback always returns true, so the line loops forever. Each 2000 ms
-            // pass moves the top from 0.2 to 0.8 in 16 ms steps.
+            // The repeat callback always returns true, so the line loops until the popup disappears.
+            // Each 2000 ms pass moves the top from 0.2 to 0.8 in 16 ms steps.
             _scanLine.Animate("scanLineMoving", x =>
             {
                 var rect = new Rectangle(0.5, 0.2 + 0.6 * x, 0.9, 0.08);
@@ -121,6 +121,7 @@ namespace Math.Teacher
         {
             base.OnDisappearing();
             zxing.IsScanning = false;
+            _scanLine.AbortAnimation("scanLineMoving");
         }
 
         private CameraResolution GetCameraResolution(System.Collections.Generic.List<CameraResolution> availableResolutions)
