@@ -104,6 +104,7 @@ namespace Math.Teacher
                 HeightRequest = 25,
                 Command = new FreshAwaitCommand(async (object obj, TaskCompletionSource<bool> tcs) =>
                 {
+                    _scanLine.AbortAnimation("scanLineMoving");
                     await Navigation.PopModalAsync(false);
                     tcs.SetResult(true);
                 })
