@@ -183,7 +183,7 @@ namespace Math.Teacher
                 try
                 {
                     Vibration.Vibrate(50);
-                    if (result.ResultPoints != null && result.ResultPoints.Length>0)
+                    if (result.ResultPoints != null && result.ResultPoints.Length>2)
                     {
                         // The midpoint of result points 0 and 2 marks where the hit point is
                         // drawn, in camera-frame pixels.

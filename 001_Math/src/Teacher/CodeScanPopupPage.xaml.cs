@@ -61,8 +61,9 @@ namespace Math.Teacher
                     //震动提醒
                     Vibration.Vibrate(TimeSpan.FromMilliseconds(50));
 
-                    // With no result points, no marker is shown, but the text is still passed on.
-                    if (result.ResultPoints != null && result.ResultPoints.Length > 0)
+                    // With fewer than three result points, no marker is shown, but the text is still
+                    // passed on.
+                    if (result.ResultPoints != null && result.ResultPoints.Length > 2)
                     {
                         //接收标记位置，方向为摄像头找跳跃旋转90度后的方向，坐标原点为右上角。左下角为最大点坐标
                         //ResultPoints[0]标记点为左下角，ResultPoints[2]为右上角
