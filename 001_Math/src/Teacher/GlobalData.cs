@@ -169,7 +169,7 @@ namespace Math.Teacher
             var oldMessageInfo = MessageList.FirstOrDefault(x => x.SessionId == sessionId);
             if (oldMessageInfo != null)
             {
-                oldMessageInfo.FromTime = (long)(DateTime.Now - TimeStamp).TotalMilliseconds;
+                oldMessageInfo.FromTime = (long)(DateTime.UtcNow - TimeStamp).TotalMilliseconds;
                 oldMessageInfo.Outline = msg.Msg;
                 oldMessageInfo.FromName = msg.Title;
                 oldMessageInfo.IsUnread = true;
@@ -185,7 +185,7 @@ namespace Math.Teacher
                     SessionId = sessionId,
                     Avatar = "talkie_only_icon.png",
                     FromName = msg.Title,
-                    FromTime = (long)(DateTime.Now - TimeStamp).TotalMilliseconds,
+                    FromTime = (long)(DateTime.UtcNow - TimeStamp).TotalMilliseconds,
                     IsUnread = true,
                     MessageType = msg.SubType == ImMessageSubType.ClassAdmin ? SessionType.ClassAdmin : SessionType.System,
                     Outline = msg.Msg,
