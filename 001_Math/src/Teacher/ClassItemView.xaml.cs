@@ -26,9 +26,9 @@ namespace Math.Teacher
 
 		public static readonly BindableProperty ClassNameProperty = BindableProperty.Create(nameof(ClassName), typeof(string), typeof(ClassItemView), string.Empty);
 
-		public static readonly BindableProperty ClassNameFontSizeProperty = BindableProperty.Create(nameof(ClassNameFontSize), typeof(double), typeof(CheckBox), null);
+		public static readonly BindableProperty ClassNameFontSizeProperty = BindableProperty.Create(nameof(ClassNameFontSize), typeof(double), typeof(ClassItemView), null);
 
-		public static readonly BindableProperty ClassSchoolFontSizeProperty = BindableProperty.Create(nameof(ClassSchoolFontSize), typeof(double), typeof(CheckBox), null);
+		public static readonly BindableProperty ClassSchoolFontSizeProperty = BindableProperty.Create(nameof(ClassSchoolFontSize), typeof(double), typeof(ClassItemView), null);
 
 		public ClassItemView() => InitializeComponent();
 
