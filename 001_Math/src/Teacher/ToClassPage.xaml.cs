@@ -84,7 +84,7 @@ namespace Math.Teacher
                 };
                 _carousel.Triggers.Add(new DataTrigger(typeof(CarouselView)) 
                 { 
-                    Binding = new Binding("ClassList", BindingMode.OneWay), Value = true,
+                    Binding = new Binding("NoClass", BindingMode.OneWay), Value = true,
                     Setters = 
                     { 
                         new Setter 
