@@ -52,12 +52,12 @@ namespace Math.Teacher
             menuItemContentStyle.Setters.Add(new Setter { Property = Label.FontAttributesProperty, Value = FontAttributes.Bold });
             resources.Add("menuItemContentStyle", menuItemContentStyle);
 
-            var studentTemplateLoader = new kr { root = this };
+            var studentTemplateLoader = new StudentTemplateLoader { root = this };
             var studentTemplate = new DataTemplate(studentTemplateLoader.LoadDataTemplate);
             studentTemplateLoader.parentValues = new object[] { studentTemplate, resources, this };
             resources.Add("_studentTemplate", studentTemplate);
 
-            var addButtonTemplateLoader = new ks { root = this };
+            var addButtonTemplateLoader = new AddButtonTemplateLoader { root = this };
             var addButtonTemplate = new DataTemplate(addButtonTemplateLoader.LoadDataTemplate);
             addButtonTemplateLoader.parentValues = new object[] { addButtonTemplate, resources, this };
             resources.Add("_addButtonTemplate", addButtonTemplate);
@@ -180,7 +180,7 @@ namespace Math.Teacher
             itemTappedBehavior.SetBinding(EventToCommandBehavior.CommandProperty, "ItemTappedCommand");
             listView.Behaviors.Add(itemTappedBehavior);
 
-            var rightSwipeTemplateLoader = new kt { root = this };
+            var rightSwipeTemplateLoader = new RightSwipeTemplateLoader { root = this };
             RightSwipeTemplate = new DataTemplate(rightSwipeTemplateLoader.LoadDataTemplate);
             rightSwipeTemplateLoader.parentValues = new object[] { RightSwipeTemplate, listView, listGrid, _mainCont, this };
             listView.RightSwipeTemplate = RightSwipeTemplate;

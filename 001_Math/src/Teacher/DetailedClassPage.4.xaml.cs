@@ -12,12 +12,11 @@ namespace Math.Teacher
         /// Builds the swipe view of a student card: delete, or transfer where the class can't be
         /// edited.
         /// </summary>
-        private sealed partial class kt
+        private sealed partial class RightSwipeTemplateLoader
         {
             private DataTemplate build()
             {
-                var loader = new DataTemplate(LoadDataTemplate);
-                return loader;
+                return new DataTemplate(LoadDataTemplate);
             }
 
             /// <summary>
