@@ -80,7 +80,7 @@ namespace Math.Teacher
                 DelayBetweenContinuousScans = 300,
                 CameraResolutionSelector = GetCameraResolution
             };
-            var _overlay = new AbsoluteLayout
+            var overlay = new AbsoluteLayout
             {
                 VerticalOptions = LayoutOptions.Fill,
                 HorizontalOptions = LayoutOptions.Fill
@@ -119,28 +119,28 @@ namespace Math.Teacher
             };
 
 
-            _overlay.Children.Add(_scanLine, new Rectangle(0.5, 0.2, 0.9, 0.08), AbsoluteLayoutFlags.All);
-            _overlay.Children.Add(scanLabel, new Rectangle(0.5, 0.85, 0.8, 0.15), AbsoluteLayoutFlags.All);
-            _overlay.Children.Add(_hitPoint);
-            _overlay.Children.Add(closeBtn, new Point(10, MathApp.SafeTopMargin + 10));
+            overlay.Children.Add(_scanLine, new Rectangle(0.5, 0.2, 0.9, 0.08), AbsoluteLayoutFlags.All);
+            overlay.Children.Add(scanLabel, new Rectangle(0.5, 0.85, 0.8, 0.15), AbsoluteLayoutFlags.All);
+            overlay.Children.Add(_hitPoint);
+            overlay.Children.Add(closeBtn, new Point(10, MathApp.SafeTopMargin + 10));
             
             // Over each 2000 ms cycle x runs from 0 to 1, moving the line's centre from 0.2 to 0.8
             // of the height. Returning true repeats the cycle until it is aborted.
             _scanLine.Animate("scanLineMoving", (x) => {
                 double moveRate = 0.2;
-                var int_location = new Rectangle(0.5, 0.2+x*(1-2*moveRate), 0.9, 0.08);
-                AbsoluteLayout.SetLayoutBounds(_scanLine, int_location);
+                var scanLineBounds = new Rectangle(0.5, 0.2+x*(1-2*moveRate), 0.9, 0.08);
+                AbsoluteLayout.SetLayoutBounds(_scanLine, scanLineBounds);
             }, 16, 2000, Easing.Linear, null, () => true);
 
-            scanPage = new ZXingScannerPage(options, _overlay);
+            scanPage = new ZXingScannerPage(options, overlay);
             // The overlay takes the page size once it is known, so its children's proportional
             // bounds are measured against the full page.
             scanPage.SizeChanged += (s, e) =>
             {
-                if (_overlay != null && scanPage.Width > 0 && scanPage.Height > 0)
+                if (overlay != null && scanPage.Width > 0 && scanPage.Height > 0)
                 {
-                    _overlay.WidthRequest = scanPage.Width;
-                    _overlay.HeightRequest = scanPage.Height;
+                    overlay.WidthRequest = scanPage.Width;
+                    overlay.HeightRequest = scanPage.Height;
                 }
             };
             scanPage.OnScanResult += ScanPage_OnScanResult;
@@ -217,11 +217,11 @@ namespace Math.Teacher
                     _scanLine.AbortAnimation("scanLineMoving");
                     _scanLine.IsVisible = false;
                 }
-                catch (FeatureNotSupportedException fnsEx)
+                catch (FeatureNotSupportedException)
                 {
                     // Feature not supported on device
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Other error has occurred.
                 }

@@ -89,9 +89,9 @@ namespace Math.Teacher
                         }
 
                         //转化为手机DP大小
-                        double _x = (realX - x) / DeviceDisplay.MainDisplayInfo.Density * (DeviceDisplay.MainDisplayInfo.Width / realX);
-                        double _y = (realY - y) / DeviceDisplay.MainDisplayInfo.Density * (DeviceDisplay.MainDisplayInfo.Height / realY);
-                        AbsoluteLayout.SetLayoutBounds(_hitPoint, new Rectangle(_x, _y, 22, 22));
+                        double pointX = (realX - x) / DeviceDisplay.MainDisplayInfo.Density * (DeviceDisplay.MainDisplayInfo.Width / realX);
+                        double pointY = (realY - y) / DeviceDisplay.MainDisplayInfo.Density * (DeviceDisplay.MainDisplayInfo.Height / realY);
+                        AbsoluteLayout.SetLayoutBounds(_hitPoint, new Rectangle(pointX, pointY, 22, 22));
                         _hitPoint.IsVisible = true;
                     }
                 }
@@ -99,7 +99,7 @@ namespace Math.Teacher
                 {
                     // Feature not supported on device(设备不支持震动，吓得我赶紧try...catch)
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Other error has occurred.
                 }

@@ -15,12 +15,12 @@ namespace Math.Teacher
 			InitializeComponent ();
 
             NavigationPage.SetHasNavigationBar(this, false);
-            var container_m = _container.Margin;
+            var margin = _container.Margin;
             // Push the header below the safe area without shrinking a larger XAML margin.
-            container_m.Top = System.Math.Max(Shared.Service.MathApp.SafeTopMargin,
-                                       container_m.Top);
+            margin.Top = System.Math.Max(Shared.Service.MathApp.SafeTopMargin,
+                                       margin.Top);
             // The close button shares this margin so it stays level with the header.
-            _closeBtn.Margin = _container.Margin = container_m;
+            _closeBtn.Margin = _container.Margin = margin;
 
             this.BindingContextChanged += TeacherListPage_BindingContextChanged;
 		}

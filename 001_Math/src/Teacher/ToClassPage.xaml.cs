@@ -13,41 +13,41 @@ namespace Math.Teacher
         ToClassPageViewModel _vm;
         CarouselView _carousel;
         #region 页面字体大小
-        double _cfo = 0;
+        double _classNameFontSize = 0;
         /// <summary>
         /// The card labels bind this through x:Reference _page, so one change resizes every card.
         /// </summary>
         public double ClassNameFontSize
         {
-            get { return _cfo; }
+            get { return _classNameFontSize; }
             set
             {
-                if (_cfo == value) return;
-                _cfo = value;
+                if (_classNameFontSize == value) return;
+                _classNameFontSize = value;
                 OnPropertyChanged();
             }
         }
 
-        double _bfo = 0;
+        double _classPointsFontSize = 0;
         public double ClassPointsFontSize
         {
-            get { return _bfo; }
+            get { return _classPointsFontSize; }
             set
             {
-                if (_bfo == value) return;
-                _bfo = value;
+                if (_classPointsFontSize == value) return;
+                _classPointsFontSize = value;
                 OnPropertyChanged();
             }
         }
 
-        double _sfo = 0;
+        double _classSchoolFontSize = 0;
         public double ClassSchoolFontSize
         {
-            get { return _sfo; }
+            get { return _classSchoolFontSize; }
             set
             {
-                if (_sfo == value) return;
-                _sfo = value;
+                if (_classSchoolFontSize == value) return;
+                _classSchoolFontSize = value;
                 OnPropertyChanged();
             }
         }
@@ -61,11 +61,9 @@ namespace Math.Teacher
             // margin is smaller.
             _title.Margin = new Thickness(0, System.Math.Max(MathApp.SafeTopMargin, 15),0 ,15);
 
-            object obj = null;
-            DataTemplate dataTemplate = null;
-            Resources.TryGetValue("ClassItemTemplate", out obj);
-            // If ClassItemTemplate is missing or not a DataTemplate, dataTemplate stays null.
-            dataTemplate = obj as DataTemplate;
+            Resources.TryGetValue("ClassItemTemplate", out var obj);
+            // If ClassItemTemplate is missing or not a DataTemplate, dataTemplate is null.
+            var dataTemplate = obj as DataTemplate;
 
             if (_carousel == null)
             {
