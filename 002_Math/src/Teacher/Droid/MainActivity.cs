@@ -98,7 +98,7 @@ namespace Math.Teacher.Droid
         /// </summary>
         private void SetSafeMargin()
         {
-            if ((int)Build.VERSION.SdkInt >= 28)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
             {
                 var root = Window.DecorView;
                 if (root != null)
@@ -106,14 +106,14 @@ namespace Math.Teacher.Droid
                     var insets = root.RootWindowInsets;
                     if (insets != null)
                     {
-                        var aa = insets.DisplayCutout;
-                        if (aa != null)
+                        var cutout = insets.DisplayCutout;
+                        if (cutout != null)
                         {
                             // The cutout insets are in pixels, not dp.
-                            MathApp.SafeTopMargin = (double)aa.SafeInsetTop;
-                            MathApp.SafeBottomMargin = (double)aa.SafeInsetBottom;
-                            MathApp.SafeLeftMargin = (double)aa.SafeInsetLeft;
-                            MathApp.SafeRightMargin = (double)aa.SafeInsetRight;
+                            MathApp.SafeTopMargin = cutout.SafeInsetTop;
+                            MathApp.SafeBottomMargin = cutout.SafeInsetBottom;
+                            MathApp.SafeLeftMargin = cutout.SafeInsetLeft;
+                            MathApp.SafeRightMargin = cutout.SafeInsetRight;
                         }
                     }
                 }

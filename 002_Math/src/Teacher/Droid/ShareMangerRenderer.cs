@@ -15,8 +15,8 @@ namespace Math.Teacher.Droid
         /// <summary>
         /// Write data to local Move to shared directory
         /// </summary>
-        /// <param name="SettingUri">Name of picture</param> 
-        public bool ShareMessage(string SettingUri)
+        /// <param name="PicUrl">Name of picture</param> 
+        public bool ShareMessage(string PicUrl)
         {
             //screenshot directory
             var rootDirectory = Android.App.Application.Context.GetExternalFilesDir("resources");
@@ -32,7 +32,7 @@ namespace Math.Teacher.Droid
                 Directory.CreateDirectory(tempDirectory);
             }
             //Full path of screenshot
-            var tempFilePath = System.IO.Path.Combine(tempDirectory, SettingUri);
+            var tempFilePath = System.IO.Path.Combine(tempDirectory, PicUrl);
 
             //Get window height
             View contentView = Platform.CurrentActivity.Window.DecorView;

@@ -30,9 +30,9 @@ namespace Math.Shared.Droid.Renderers
         {
             // Only API 21 and 22 get a fresh configuration context; 23 and above, and anything
             // below 21, use the context unchanged.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
-                if ((int)Build.VERSION.SdkInt < 23)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                     return context
                         .CreateConfigurationContext(new Configuration());
             }
