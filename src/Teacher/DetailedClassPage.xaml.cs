@@ -95,29 +95,29 @@ namespace Math.Teacher
             View view = sender as View;
             if (view != null && _vm != null)
             {
-                ICommand item = null;
-                // An unknown StyleId leaves item null, so nothing runs.
+                ICommand command = null;
+                // An unknown StyleId leaves command null, so nothing runs.
                 switch (view.StyleId)
                 {
                     case "Delete":
-                        item = _vm.DeleteClassCommand;
+                        command = _vm.DeleteClassCommand;
                         break;
                     case "Rename":
-                        item = _vm.RenameClassCommand;
+                        command = _vm.RenameClassCommand;
                         break;
                     case "Transfer":
-                        item = _vm.TransferClassCommand;
+                        command = _vm.TransferClassCommand;
                         break;
                     case "Upgrade":
-                        item = _vm.UpgradeClassCommand;
+                        command = _vm.UpgradeClassCommand;
                         break;
                     case "Subscribe":
-                        item = _vm.BatchSubscribeCommand;
+                        command = _vm.BatchSubscribeCommand;
                         break;
                 }
-                if(item != null)
+                if(command != null)
                 {
-                    item.Execute(null);
+                    command.Execute(null);
                 }           
             }
             // The menu closes on every tap, even when no command ran.

@@ -118,7 +118,7 @@ namespace Math.Teacher
             };
             Grid.SetRow(infoFrame, 2);
             Grid.SetColumn(infoFrame, 1);
-            infoFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: "0"));
+            infoFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: (int)FramePageIndex.UserInformation));
 
             var infoGrid = new Grid();
             infoGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1.8, GridUnitType.Star) });
@@ -402,7 +402,7 @@ namespace Math.Teacher
             };
             Grid.SetRow(nameFrame, 2);
             Grid.SetColumn(nameFrame, 1);
-            nameFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: "1"));
+            nameFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: (int)FramePageIndex.ChangeName));
 
             var nameScrollView = new ScrollView();
             var nameOuterGrid = new Grid
@@ -488,7 +488,7 @@ namespace Math.Teacher
             };
             Grid.SetRow(medalFrame, 2);
             Grid.SetColumn(medalFrame, 1);
-            medalFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: "2"));
+            medalFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: (int)FramePageIndex.Medal));
 
             var medalGrid = new Grid
             {
@@ -542,7 +542,7 @@ namespace Math.Teacher
             };
             Grid.SetRow(passwordFrame, 2);
             Grid.SetColumn(passwordFrame, 1);
-            passwordFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: "3"));
+            passwordFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("FramePageVisible", converter: enumVisibleConverter, converterParameter: (int)FramePageIndex.ChangePassword));
 
             var passwordOuterGrid = new Grid
             {

@@ -19,7 +19,7 @@ namespace Math.Shared.Droid.Effect
             // Falls back to the container when the effect is on a layout with no native control.
             var view = Control == null ? Container : Control;
 
-            if (Element.Effects.FirstOrDefault(e => e is Math.Shared.Effect.AnimatableButtonEffect) is Math.Shared.Effect.AnimatableButtonEffect effect)
+            if (Element.Effects.FirstOrDefault(e => e is Math.Shared.Effect.AnimatableButtonEffect) is Math.Shared.Effect.AnimatableButtonEffect)
             {
                 if (view != null)
                 {

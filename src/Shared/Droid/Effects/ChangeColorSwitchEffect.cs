@@ -24,7 +24,7 @@ namespace Math.Shared.Droid.Effects
         {
             // Runs only when the matching shared effect is on the element; the colours come from
             // attached properties on the element.
-            if (Element.Effects.FirstOrDefault(e => e is Math.Shared.Effect.ChangeColorSwitchEffect) is Math.Shared.Effect.ChangeColorSwitchEffect effect)
+            if (Element.Effects.FirstOrDefault(e => e is Math.Shared.Effect.ChangeColorSwitchEffect) is Math.Shared.Effect.ChangeColorSwitchEffect)
             {
                 var trueColor = Math.Shared.Effect.ChangeColorEffect.GetTrueColor(Element);
                 var falseColor = Math.Shared.Effect.ChangeColorEffect.GetFalseColor(Element);
